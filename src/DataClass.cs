@@ -36,6 +36,7 @@ public class DataClass : MonoBehaviour {
 			return;
 		}
 		Instance = this;
+		DontDestroyOnLoad(gameObject);
 	}
 
 	//씬 바꾸었을 때, 데이터 값 유지시키기 위해

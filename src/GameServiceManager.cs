@@ -39,6 +39,7 @@ public class GameServiceManager : MonoBehaviour
         }
 
         Instance = this;
+        DontDestroyOnLoad(gameObject);
 
 		InitBuild();
     }

@@ -141,7 +141,7 @@ public class GunControl : MonoBehaviour {
     public void SetGameStyle(DCGameMode mode)
     {
         // Normal games on stage type 1 always use the bonus style, whatever the weapon mode.
-        if (DataClass.Instance.gameData.gameType == GameData.GameType.normal && DataClass.Instance.GetStageType() == 1)
+        if (DataClass.Instance.gameData.gameType == GameData.GameType.singleGame && DataClass.Instance.GetStageType() == 1)
         {
             gameStyle = DCGameStyle.Bonus;
         }
@@ -220,7 +220,7 @@ public class GunControl : MonoBehaviour {
     /// </summary>
     public void SetLimitAllArea(int id,Vector2 pos)
     {
-        allArea[id] = pos;
+        allArea[id] = limitArea[id] = pos;
     }
     public void SetlimitMoveArea(int id, Vector2 pos)
     {

@@ -70,7 +70,7 @@ public class ShotgunCharOutfit : CharOutfit
         // OnLoadGloveMat runs.
         if (!string.IsNullOrEmpty(gloveItemId)) {
             gloveTab.TabSelect(1);
-            ResourceProvider rprv = ItemStatic.dict[gloveItemId].playableMatRsc;
+            DCResourceObject rprv = ItemStatic.dict[gloveItemId].playableMatRsc;
             rprv.LoadAsync(OnLoadGloveMat);
         }
         else {

@@ -31,7 +31,7 @@ public class TargetControl : MonoBehaviour {
 
 		// The highlight circle is shown only in arcade normal stages that have an uncleared
 		// SpecScore mission; every other mode hides it.
-		if (DataClass.Instance.gameData.gameType == GameData.GameType.arcade && DataClass.Instance.GetStageType () == StageConst.StageType.normal)
+		if (DataClass.Instance.gameData.gameType == GameData.GameType.singleGame && DataClass.Instance.GetStageType () == (int)StageConst.StageType.normal)
 		{
 			stageData = DataClass.Instance.gameData.currentStageData;
 			for (int i = 0; i < stageData.missionList.Count; i++)
@@ -99,7 +99,7 @@ public class TargetControl : MonoBehaviour {
     float GetTargetSize()
     {
         GameData gameData = DataClass.Instance.gameData;
-        if (gameData.gameType == GameData.GameType.arcade)
+        if (gameData.gameType == GameData.GameType.singleGame)
             return 1 - ((float)gameData.currentStageData.stageNum / 500) * 0.7f;
         if (gameData.gameType == GameData.GameType.vsGame)
             return 1f;

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class VsGameConstLoader : ConstDataLoader<VsGameConst>
+{
+}
