@@ -227,6 +227,29 @@ public class DataClass : MonoBehaviour {
 		gameData.gameType = GameData.GameType.singleGame;
 	}
 
+	/// <summary>
+	/// The season and stage picked in the selected mode. Every round reads them, time attack and
+	/// versus too.
+	/// </summary>
+	public void SelectStage(int seasonNum, int stageNum){
+		gameData.selectedSeason = seasonNum;
+		userData.SetRecentSeasonNum(gameData.selectedGameMode, seasonNum);
+		userData.SetRecentStageNum(gameData.selectedGameMode, stageNum);
+		gameData.currentSeasonStatic = SeasonStatic.GetSeasonStatic(gameData.selectedGameMode, seasonNum);
+		gameData.currentSeasonData = userData.GetSeasonData(gameData.selectedGameMode)[seasonNum];
+		gameData.currentStageData = gameData.currentSeasonData.stageList[stageNum];
+	}
+
+	public void SelectTimeAttack(int num){
+		gameData.gameType = GameData.GameType.timeAttack;
+		gameData.currentTimeAttackConst = ConstData<TimeAttackConst>.list[num];
+	}
+
+	public void SelectVsGame(int num){
+		gameData.gameType = GameData.GameType.vsGame;
+		gameData.currentVsGameConst = ConstData<VsGameConst>.list[num];
+	}
+
 	public DCCost GetCurrentMatchReward(){
 		if(gameData.gameType == GameData.GameType.vsGame){
 			if(gameData.isRandomBattleMode){

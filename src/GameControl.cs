@@ -23,6 +23,31 @@ public class GameControl : MonoBehaviour {
 	}
 
 	/// <summary>
+	/// Puts the round's first-person character of the selected mode in place of the last one.
+	/// </summary>
+	public void SpawnChar1st() {
+		GameData gameData = DataClass.Instance.gameData;
+		if (gameData.current1stCharObj != null)
+			Destroy(gameData.current1stCharObj);
+		gameData.current1stCharObj = Instantiate(AppData.Instance.GetChar1stObj(gameData.selectedGameMode));
+		gameData.currentChat1stOutfit = gameData.current1stCharObj.GetComponent<CharOutfit>();
+	}
+
+	/// <summary>
+	/// Puts this turn's target in place of the last one: the cluster for how its target moves
+	/// (0 fixed, 1 along x, 2 along y, 3 both), at this turn's position.
+	/// </summary>
+	public void SpawnTarget() {
+		GameData gameData = DataClass.Instance.gameData;
+		if (gameData.currentTargetObj[1] != null)
+			Destroy(gameData.currentTargetObj[1]);
+		TargetConst target = ConstData<TargetConst>.dict[gameData.GetTargetIdForThisTurn()];
+		int cluster = (target.isMovableX ? 1 : 0) + (target.isMovableY ? 2 : 0);
+		gameData.currentTargetObj[1] = Instantiate(AppData.Instance.targetCluster[cluster].Load<GameObject>());
+		gameData.currentTargetObj[1].GetComponent<TargetControl>().SetTargetPosition(gameData.GetTargetPosForThisTurn());
+	}
+
+	/// <summary>
 	/// Puts the FSM back in its start state, then sends it the event from there.
 	/// </summary>
 	public void ReturnToTopFsmAndEvent(string eventName) {

@@ -19,6 +19,10 @@ public class TriggerMachine : MonoBehaviour
         else {
             PoolManagerUtility.Spawn("bullet", ItemStatic.dict[itemId].playablePrefabRsc.Load<GameObject>(), forehead.position, forehead.rotation);
         }
+        // The shot scores where it hits the target; a miss scores 0.
+        RaycastHit _rayCh = CheckHitPoint();
+        TargetScore _ts = _rayCh.transform ? _rayCh.transform.GetComponent<TargetScore>() : null;
+        DataClass.Instance.gameData.SetPlayerScore(_ts ? _ts.GetScore(_rayCh.point) : 0f);
     }
 
     private void consumBullet(string id)

@@ -1,0 +1,44 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+
+/// <summary>
+/// Runs the example, the game's start, on a script of its commands, with its own save and server
+/// folders, and gives back the lines it printed.
+/// </summary>
+public class Host
+{
+	public readonly string dataDir = Temp("data");
+	public readonly string serverDir = Temp("server");
+	public string player;
+
+	static string Temp(string name)
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"), name);
+		Directory.CreateDirectory(dir);
+		return dir;
+	}
+
+	public string[] Run(params string[] commands)
+	{
+		string example = Path.Combine(AppContext.BaseDirectory, "Example.dll");
+		ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + example + "\"") {
+			RedirectStandardInput = true,
+			RedirectStandardOutput = true,
+			RedirectStandardError = true,
+		};
+		start.Environment["GAME_DATA_DIR"] = dataDir;
+		start.Environment["GAME_SERVER_DIR"] = serverDir;
+		start.Environment["PLAYGAMES_PLAYER"] = player ?? "";
+		using (Process p = Process.Start(start)) {
+			var errors = p.StandardError.ReadToEndAsync();
+			p.StandardInput.Write(string.Join("\n", commands) + "\n");
+			p.StandardInput.Close();
+			string output = p.StandardOutput.ReadToEnd();
+			p.WaitForExit();
+			if (errors.Result.Length > 0) throw new Exception(errors.Result);
+			return output.TrimEnd('\n').Split('\n').Select(l => l.TrimEnd('\r')).ToArray();
+		}
+	}
+}
