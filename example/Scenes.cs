@@ -8,8 +8,9 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-	/// <summary>The Game scene's AppData, which the other parts of the scene fill.</summary>
+	/// <summary>The Game scene's AppData and FSM, which the other parts of the scene fill.</summary>
 	static AppData app;
+	static PlayMakerFSM fsm;
 
 	public static void Register()
 	{
@@ -42,7 +43,7 @@ public static partial class Scenes
 	public static void Game()
 	{
 		GameObject control = Obj("GameControl");
-		control.AddComponent<GameControl>().currentFsm = control.AddComponent<PlayMakerFSM>();
+		control.AddComponent<GameControl>().currentFsm = fsm = control.AddComponent<PlayMakerFSM>();
 		control.AddComponent<FsmEntity>();
 		Toaster();
 

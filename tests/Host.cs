@@ -38,7 +38,10 @@ public class Host
 			string output = p.StandardOutput.ReadToEnd();
 			p.WaitForExit();
 			if (errors.Result.Length > 0) throw new Exception(errors.Result);
-			return output.TrimEnd('\n').Split('\n').Select(l => l.TrimEnd('\r')).ToArray();
+			string[] lines = output.TrimEnd('\n').Split('\n').Select(l => l.TrimEnd('\r')).ToArray();
+			// A command that failed, or an exception the engine caught in a script, fails the test.
+			if (lines.Any(l => l.StartsWith("error: ") || l.StartsWith("Exception: "))) throw new Exception(output);
+			return lines;
 		}
 	}
 }
