@@ -108,14 +108,6 @@ public static class DCFileManager
 		}
 	}
 
-	/// <summary>
-	/// Drops every cached entry, so the next read of a name comes from its file.
-	/// </summary>
-	public static void ClearCache()
-	{
-		cache.Clear();
-	}
-
 	public static T StringToObject<T>(string json)
 	{
 		return JsonConvert.DeserializeObject<T>(json, readSettings);

@@ -49,6 +49,7 @@ public class GameServiceManager : MonoBehaviour
 		profileCache = new Dictionary<string, IUserProfile>();
 		profileIconCache = new Dictionary<string, Sprite>();
 		profileIconIsLoading = new Dictionary<string, bool>();
+		leaderboardCache = new Dictionary<string, LeaderboardScoreData>();
 
 		playerInfo = new CharacterData();
 		if(SettingData.Instance !=null)
@@ -518,6 +519,7 @@ public class GameServiceManager : MonoBehaviour
 				}
 			}
 
+			OnLoadRankingcomplete(data);
 			callback(currentRank, data);
 		});
 	}

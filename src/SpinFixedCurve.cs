@@ -51,10 +51,10 @@ public class SpinFixedCurve : MonoBehaviour {
 		Quaternion lhs = new Quaternion();
         // Curve values add to rotationsPerSecond before scaling, so a curve reading 0.5 on an axis
         // adds half a turn per second there.
-        lhs = Quaternion.Euler(rotationsPerSecond + new Vector3(
+        lhs = Quaternion.Euler((rotationsPerSecond + new Vector3(
 				this.xCurve.Evaluate(currentTime),
 				this.yCurve.Evaluate(currentTime),
-				this.zCurve.Evaluate(currentTime)) * delta);
+				this.zCurve.Evaluate(currentTime))) * delta);
 		if (this.mTrans == null)
 		{
 			return;
