@@ -105,11 +105,18 @@ public static class Commands
 		object owner = Owner(go, path, out string name);
 		foreach (MethodInfo m in owner.GetType().GetMethods(Members).Where(m => m.Name == name)) {
 			ParameterInfo[] ps = m.GetParameters();
-			if (args.Length > ps.Length || args.Length < ps.Count(p => !p.IsOptional)) continue;
+			bool rest = ps.Length > 0 && ps[ps.Length - 1].IsDefined(typeof(ParamArrayAttribute), false);
+			if ((args.Length > ps.Length && !rest) || args.Length < ps.Count(p => !p.IsOptional && !p.IsDefined(typeof(ParamArrayAttribute), false))) continue;
 			object[] values = new object[ps.Length];
 			try {
 				for (int i = 0; i < ps.Length; i++) {
-					values[i] = i < args.Length ? Parse(args[i], ps[i].ParameterType) : ps[i].DefaultValue;
+					if (rest && i == ps.Length - 1) {
+						Type element = ps[i].ParameterType.GetElementType();
+						Array array = Array.CreateInstance(element, Math.Max(0, args.Length - i));
+						for (int j = 0; j < array.Length; j++) array.SetValue(Parse(args[i + j], element), j);
+						values[i] = array;
+					}
+					else values[i] = i < args.Length ? Parse(args[i], ps[i].ParameterType) : ps[i].DefaultValue;
 				}
 			}
 			catch (FormatException) { continue; }
