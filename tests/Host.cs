@@ -9,6 +9,11 @@ using System.Linq;
 /// </summary>
 public class Host
 {
+	/// <summary>The startup screen's buttons come on and Start is pressed.</summary>
+	public static readonly string[] PressStart = { "frames 70", "call LoadSceneUI ButtonAct_Start", "frames 2" };
+	/// <summary>Guest play is taken and the Game scene loads.</summary>
+	public static readonly string[] GuestIntoGame = PressStart.Concat(new[] { "call GuestDialog OnButton 0", "frames 30" }).ToArray();
+
 	public readonly string dataDir = Temp("data");
 	public readonly string serverDir = Temp("server");
 	public string player;

@@ -11,7 +11,7 @@ public static class RoundStart
 	/// given items) equipped, the mode and season 0's stage 0 chosen.</summary>
 	public static IEnumerable<string> Start(int mode = 0, params string[] items)
 	{
-		string[] boot = { "frames 70", "call LoadSceneUI ButtonAct_Start", "frames 2", "call GuestDialog OnButton 0", "frames 30", "call DataClass DataInit", "frames 1" };
+		string[] boot = Host.GuestIntoGame.Concat(new[] { "call DataClass DataInit", "frames 1" }).ToArray();
 		return boot.Concat(Call(new[] { "rifle01", "scope01", "pistol01" }.Concat(items).Select(i => "userData.equippedItemList.Add " + i).ToArray()))
 			.Concat(Call("SelectGameMode " + mode, "SelectStage 0 0"));
 	}
