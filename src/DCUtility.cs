@@ -31,7 +31,7 @@ public static class DCUtility
 
 	/// <summary>
 	/// Replaces the point's children with an instance of the prefab placed exactly at the point
-	/// and returns the instance's transform; null when the prefab is missing.
+	/// and returns the instance's transform.
 	/// </summary>
 	public static Transform FillObject(this Transform point, GameObject prefab)
 	{
@@ -42,10 +42,6 @@ public static class DCUtility
 			Object.Destroy(child.gameObject);
 		}
 
-		if (prefab == null) {
-			Debug.Log("FillObject without prefab at " + point.name);
-			return null;
-		}
 
 		Transform inst = Object.Instantiate(prefab, point).transform;
 		inst.localPosition = Vector3.zero;

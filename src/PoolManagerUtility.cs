@@ -30,10 +30,6 @@ public static class PoolManagerUtility
 	/// </summary>
 	public static Transform Spawn(string poolName, GameObject prefab, Vector3 position, Quaternion rotation)
 	{
-		if (prefab == null) {
-			Debug.Log("spawn without prefab in pool : " + poolName);
-			return null;
-		}
 
 		Pool pool = GetPool(poolName);
 		for (int i = pool.despawned.Count - 1; i >= 0; i--) {
