@@ -54,20 +54,6 @@ public class RalvarenRestManager
 	/// <summary>This machine's clock in the server's zone, US Pacific time (PST/PDT).</summary>
 	public void RequestGetCurrentTime(Action<bool, DateTime> callback)
 	{
-		callback?.Invoke(true, TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, Pacific()));
-	}
-
-	/// <summary>The system's America/Los_Angeles zone, or its current US rules where the system has no zone data.</summary>
-	static TimeZoneInfo Pacific()
-	{
-		try {
-			return TimeZoneInfo.FindSystemTimeZoneById("America/Los_Angeles");
-		} catch (Exception e) when (e is TimeZoneNotFoundException || e is InvalidTimeZoneException) {
-			DateTime at2 = new DateTime(1, 1, 1, 2, 0, 0);
-			var dst = TimeZoneInfo.AdjustmentRule.CreateAdjustmentRule(DateTime.MinValue.Date, DateTime.MaxValue.Date, TimeSpan.FromHours(1),
-				TimeZoneInfo.TransitionTime.CreateFloatingDateRule(at2, 3, 2, DayOfWeek.Sunday),
-				TimeZoneInfo.TransitionTime.CreateFloatingDateRule(at2, 11, 1, DayOfWeek.Sunday));
-			return TimeZoneInfo.CreateCustomTimeZone("Pacific", TimeSpan.FromHours(-8), "Pacific", "PST", "PDT", new[] { dst });
-		}
+		callback?.Invoke(true, TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, TimeZoneInfo.FindSystemTimeZoneById("America/Los_Angeles")));
 	}
 }
