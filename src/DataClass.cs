@@ -232,12 +232,14 @@ public class DataClass : MonoBehaviour {
 	/// versus too.
 	/// </summary>
 	public void SelectStage(int seasonNum, int stageNum){
+		SeasonStatic seasonStatic = SeasonStatic.GetSeasonStatic(gameData.selectedGameMode, seasonNum);
+		SeasonData seasonData = userData.GetSeasonData(gameData.selectedGameMode)[seasonNum];
+		gameData.currentStageData = seasonData.stageList[stageNum];
+		gameData.currentSeasonStatic = seasonStatic;
+		gameData.currentSeasonData = seasonData;
 		gameData.selectedSeason = seasonNum;
 		userData.SetRecentSeasonNum(gameData.selectedGameMode, seasonNum);
 		userData.SetRecentStageNum(gameData.selectedGameMode, stageNum);
-		gameData.currentSeasonStatic = SeasonStatic.GetSeasonStatic(gameData.selectedGameMode, seasonNum);
-		gameData.currentSeasonData = userData.GetSeasonData(gameData.selectedGameMode)[seasonNum];
-		gameData.currentStageData = gameData.currentSeasonData.stageList[stageNum];
 	}
 
 	public void SelectTimeAttack(int num){
@@ -687,7 +689,7 @@ public class DataClass : MonoBehaviour {
 					gameData.currentSeasonData.stageList[userData.GetRecentStageNum()+1].isPlayable = true;
 				}
 			}
-			else if(userData.GetRecentSeasonNum() < SeasonStatic.list.Count-1){
+			else if(userData.GetRecentSeasonNum() < (gameData.selectedGameMode == DCGameMode.Pistol ? SeasonStatic.pistolList : SeasonStatic.rifleList).Count-1){
 				if(userData.GetRecentSeasonNum() >= userData.GetSeasonData().Count-1){
 					userData.GetSeasonData().Add(new SeasonData(gameData.selectedGameMode, userData.GetRecentSeasonNum()+1, true));
 				}

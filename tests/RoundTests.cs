@@ -151,6 +151,16 @@ public class RoundTests
 	}
 
 	[Fact]
+	public void FinalOfAModesLastStageOpensItsNextSeasonOnly()
+	{
+		// Won with every rival out; the scene has two rifle seasons and two pistol ones.
+		string[] won = new[] { "set DataClass userData.rifleRecentStageNum 499" }.Concat(Call("GameFinalStart"))
+			.Concat(Enumerable.Range(1, 5).Select(i => $"set DataClass gameData.scoreboardList[{i}].shotCount -1")).Concat(Call("GameFinalEnd")).ToArray();
+		string[] v = Run(Start(), won, Print("userData.rifleSeasonData.Count"), Call("SelectStage 1 0"), won, Print("userData.rifleSeasonData.Count"));
+		Assert.Equal(new[] { "2", "2" }, v);
+	}
+
+	[Fact]
 	public void ScoresByRingsAndRoundTypes()
 	{
 		string[] at = { "0,0,10", "0,1.5,10", "0,0.15,10", "0.1,0.1,10", "0,3.3,10", "1,1,10", "2,3,10" };
