@@ -14,9 +14,6 @@ public class ToasterMessage : MonoBehaviour {
 	public Image iconImage;
 	public float showTime = 2f;
 
-	public string lastMessage;
-	public Sprite lastSprite;
-
 	private float hideTime;
 
 	void Awake() {
@@ -43,8 +40,6 @@ public class ToasterMessage : MonoBehaviour {
 	}
 
 	void Show(Sprite sprite, string message) {
-		lastMessage = message;
-		lastSprite = sprite;
 		Debug.Log("toast : " + message);
 
 		if (messageText != null)

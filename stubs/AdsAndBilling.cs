@@ -6,21 +6,14 @@ using System.Security.Cryptography;
 public class AdmobHandler
 {
 	public static AdmobHandler Instance { get; } = new AdmobHandler();
-	/// <summary>Set once the game hides the banner (no ad is ever shown).</summary>
-	public bool bannerHidden;
-
-	public void HideBanner() { bannerHidden = true; }
+	public void HideBanner() { }
 }
 
 public class IgaworksHandler
 {
 	public static IgaworksHandler Instance { get; } = new IgaworksHandler();
-	/// <summary>The user id given at Initialize, and how many popup resource requests were made (no popups come).</summary>
-	public string userId;
-	public int popupRequests;
-
-	public void Initialize(string id) { userId = id; }
-	public void RequestPopupResource() { popupRequests++; }
+	public void Initialize(string id) { }
+	public void RequestPopupResource() { }
 
 	/// <summary>A cryptographically random string of letters and digits.</summary>
 	public static string GenerateRandomString(int length)
@@ -32,13 +25,10 @@ public class IgaworksHandler
 public class PurchaseHandler
 {
 	public static PurchaseHandler Instance { get; } = new PurchaseHandler();
-	public bool initialized;
-
-	public void InitializePurchasing() { initialized = true; }
+	public void InitializePurchasing() { }
 }
 
 namespace UnityEngine.Advertisements
 {
-	/// <summary>Placeholder: the scripts import the namespace but call nothing in it.</summary>
-	public static class Advertisement { }
+	// Empty: the scripts import the namespace but call nothing in it.
 }

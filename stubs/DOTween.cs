@@ -11,13 +11,11 @@ namespace DG.Tweening
 {
 	public delegate void TweenCallback();
 
-	public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic,
-		InQuart, OutQuart, InOutQuart, InQuint, OutQuint, InOutQuint, InExpo, OutExpo, InOutExpo, InCirc, OutCirc, InOutCirc,
-		InElastic, OutElastic, InOutElastic, InBack, OutBack, InOutBack, InBounce, OutBounce, InOutBounce }
-	public enum LoopType { Restart, Yoyo }
+	// The values keep their places in DOTween's order (In, Out and InOut of each family), which EaseMath relies on.
+	public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, OutQuad = 6, OutBack = 27 }
 	public enum PathType { Linear }
-	public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
-	public enum RotateMode { Fast, FastBeyond360 }
+	public enum PathMode { Full3D }
+	public enum RotateMode { Fast }
 
 	/// <summary>A running tween. Startup (after the delay) reads the start value and returns the distance to travel.</summary>
 	public class Tween
@@ -26,7 +24,6 @@ namespace DG.Tweening
 		internal float duration, delayLeft, elapsed;
 		internal Ease ease = Ease.OutQuad;
 		internal int loops = 1;
-		internal LoopType loopType;
 		internal bool speedBased, unscaled, started, killed;
 		internal TweenCallback onComplete;
 		internal Func<float> startup;
@@ -45,13 +42,13 @@ namespace DG.Tweening
 			elapsed += dt;
 			if (duration <= 0) {
 				if (loops < 0) { apply(Evaluate(1)); return false; }
-				apply(Evaluate(FinalPos()));
+				apply(Evaluate(1));
 				return true;
 			}
 			int loop = (int)(elapsed / duration);
-			if (loops >= 0 && loop >= loops) { apply(Evaluate(FinalPos())); return true; }
+			if (loops >= 0 && loop >= loops) { apply(Evaluate(1)); return true; }
 			float t = elapsed / duration - loop;
-			apply(Evaluate(loopType == LoopType.Yoyo && loop % 2 == 1 ? 1 - t : t));
+			apply(Evaluate(t));
 			if (loops < 0 && loop >= 2) elapsed -= 2 * duration;
 			return false;
 		}
@@ -62,16 +59,6 @@ namespace DG.Tweening
 			started = true;
 			float distance = startup();
 			if (speedBased) duration = duration > 0 ? distance / duration : 0;
-		}
-
-		float FinalPos() { return loopType == LoopType.Yoyo && loops > 0 && loops % 2 == 0 ? 0 : 1; }
-
-		internal void Complete()
-		{
-			Start();
-			apply(Evaluate(FinalPos()));
-			killed = true;
-			if (onComplete != null) onComplete();
 		}
 
 		float Evaluate(float t) { return EaseMath.Evaluate(ease, t); }
@@ -100,24 +87,8 @@ namespace DG.Tweening
 			switch (family) {
 				case 0: return 1 - MathF.Cos(t * MathF.PI / 2);
 				case 1: return t * t;
-				case 2: return t * t * t;
-				case 3: return t * t * t * t;
-				case 4: return t * t * t * t * t;
-				case 5: return MathF.Pow(2, 10 * (t - 1));
-				case 6: return 1 - MathF.Sqrt(1 - t * t);
-				case 7: return -MathF.Pow(2, 10 * (t - 1)) * MathF.Sin((t - 1.075f) * 2 * MathF.PI / 0.3f);
-				case 8: return t * t * (2.70158f * t - 1.70158f);
-				default: return 1 - OutBounce(1 - t);
+				default: return t * t * (2.70158f * t - 1.70158f);
 			}
-		}
-
-		static float OutBounce(float t)
-		{
-			if (t < 1 / 2.75f) return 7.5625f * t * t;
-			if (t < 2 / 2.75f) { t -= 1.5f / 2.75f; return 7.5625f * t * t + 0.75f; }
-			if (t < 2.5f / 2.75f) { t -= 2.25f / 2.75f; return 7.5625f * t * t + 0.9375f; }
-			t -= 2.625f / 2.75f;
-			return 7.5625f * t * t + 0.984375f;
 		}
 	}
 
@@ -163,15 +134,15 @@ namespace DG.Tweening
 			tweens.RemoveAll(t => t.killed);
 		}
 
-		/// <summary>Kills the tweens of a target (or of the components of a GameObject); complete jumps them to the end and fires OnComplete.</summary>
+		/// <summary>Kills the tweens of a target without completing them (the game never asks to complete).</summary>
 		public static int Kill(object targetOrId, bool complete = false)
 		{
 			int n = 0;
 			foreach (Tween t in tweens.ToArray()) {
-				if (t.killed || !(ReferenceEquals(t.target, targetOrId) || targetOrId is GameObject go && t.target is Component c && c != null && c.gameObject == go))
+				if (t.killed || !ReferenceEquals(t.target, targetOrId))
 					continue;
 				n++;
-				if (complete) t.Complete(); else t.killed = true;
+				t.killed = true;
 			}
 			tweens.RemoveAll(t => t.killed);
 			return n;
@@ -183,7 +154,6 @@ namespace DG.Tweening
 		public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
 		public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delayLeft = delay; return t; }
 		public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops == 0 ? 1 : loops < 0 ? -1 : loops; return t; }
-		public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween { t.loopType = loopType; return t.SetLoops(loops); }
 		public static T SetSpeedBased<T>(this T t, bool isSpeedBased = true) where T : Tween { t.speedBased = isSpeedBased; return t; }
 		public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.unscaled = isIndependentUpdate; return t; }
 		public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
@@ -230,9 +200,8 @@ namespace DG.Tweening
 		{
 			Path p = null;
 			var t = new TweenerCore<Vector3, Path, PathOptions>();
-			t.plugOptions.mode = pathMode;
 			return DOTween.Add(t, target, duration,
-				() => { p = new Path(pathType, target.localPosition, path); t.endValue = p; return p.length; },
+				() => { p = new Path(target.localPosition, path); return p.length; },
 				e => target.localPosition = p.GetPoint(e));
 		}
 
@@ -256,23 +225,19 @@ namespace DG.Tweening
 				e => target.color = new Color(s.r + (endValue.r - s.r) * e, s.g + (endValue.g - s.g) * e, s.b + (endValue.b - s.b) * e, s.a + (endValue.a - s.a) * e));
 		}
 
-		/// <summary>Kills the tweens started on this component without completing them (unless complete).</summary>
+		/// <summary>Kills the tweens started on this component without completing them.</summary>
 		public static int DOKill(this Component target, bool complete = false) { return DOTween.Kill(target, complete); }
 	}
 }
 
 namespace DG.Tweening.Core
 {
-	public class TweenerCore<T1, T2, TPlugOptions> : Tweener where TPlugOptions : struct
-	{
-		public T2 endValue;
-		public TPlugOptions plugOptions;
-	}
+	public class TweenerCore<T1, T2, TPlugOptions> : Tweener where TPlugOptions : struct { }
 }
 
 namespace DG.Tweening.Plugins.Options
 {
-	public struct PathOptions { public PathMode mode; }
+	public struct PathOptions { }
 }
 
 namespace DG.Tweening.Plugins.Core.PathCore
@@ -280,13 +245,11 @@ namespace DG.Tweening.Plugins.Core.PathCore
 	/// <summary>A linear path through waypoints (the start position first), evaluated by distance.</summary>
 	public class Path
 	{
-		public PathType type;
 		public Vector3[] wps;
 		public float length;
 
-		public Path(PathType type, Vector3 start, Vector3[] waypoints)
+		public Path(Vector3 start, Vector3[] waypoints)
 		{
-			this.type = type;
 			wps = new Vector3[waypoints.Length + 1];
 			wps[0] = start;
 			waypoints.CopyTo(wps, 1);

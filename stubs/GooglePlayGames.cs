@@ -17,14 +17,12 @@ namespace GooglePlayGames
 		public static readonly Dictionary<string, string> players = new Dictionary<string, string>();
 		public static readonly Dictionary<string, List<PlayGamesScore>> scores = new Dictionary<string, List<PlayGamesScore>>();
 		public static readonly Dictionary<string, Dictionary<string, PlayGamesAchievement>> achievements = new Dictionary<string, Dictionary<string, PlayGamesAchievement>>();
-		/// <summary>Total steps of incremental achievements (by id), as the game's console entry would define them.</summary>
-		public static readonly Dictionary<string, int> achievementSteps = new Dictionary<string, int>();
 		public static readonly Dictionary<string, Dictionary<string, SavedGameSlot>> savedGames = new Dictionary<string, Dictionary<string, SavedGameSlot>>();
 
 		/// <summary>Forgets everything, signs out and drops the platform instance (and Social.Active if it was it).</summary>
 		public static void Reset()
 		{
-			players.Clear(); scores.Clear(); achievements.Clear(); achievementSteps.Clear(); savedGames.Clear();
+			players.Clear(); scores.Clear(); achievements.Clear(); savedGames.Clear();
 			if (Social.Active is PlayGamesPlatform) Social.Active = null;
 			PlayGamesPlatform.sInstance = null;
 		}
@@ -61,23 +59,18 @@ namespace GooglePlayGames
 		public static bool DebugLogEnabled;
 
 		readonly PlayGamesLocalUser user;
-		PlayGamesClientConfiguration configuration;
-		/// <summary>The last UI the game asked to show ("leaderboard", "leaderboard:ID", "achievements"); no UI is drawn.</summary>
-		public string lastShownUI;
 
-		PlayGamesPlatform(PlayGamesClientConfiguration configuration)
+		PlayGamesPlatform()
 		{
-			this.configuration = configuration;
 			user = new PlayGamesLocalUser();
 			SavedGame = new SavedGameClient(user);
 		}
 
-		public static PlayGamesPlatform Instance { get { return sInstance ?? (sInstance = new PlayGamesPlatform(PlayGamesClientConfiguration.DefaultConfiguration)); } }
+		public static PlayGamesPlatform Instance { get { return sInstance ?? (sInstance = new PlayGamesPlatform()); } }
 
 		public static void InitializeInstance(PlayGamesClientConfiguration configuration)
 		{
-			if (sInstance == null) sInstance = new PlayGamesPlatform(configuration);
-			else sInstance.configuration = configuration;
+			if (sInstance == null) sInstance = new PlayGamesPlatform();
 		}
 
 		public static PlayGamesPlatform Activate()
@@ -113,10 +106,6 @@ namespace GooglePlayGames
 			if (IsAuthenticated()) {
 				PlayGamesAchievement a = PlayGamesStore.Achievement(user.id, achievementID);
 				a.currentSteps += steps;
-				if (PlayGamesStore.achievementSteps.TryGetValue(achievementID, out int total) && total > 0) {
-					a.totalSteps = total;
-					a.percentCompleted = Math.Min(100, 100.0 * a.currentSteps / total);
-				}
 			}
 			callback?.Invoke(IsAuthenticated());
 		}
@@ -148,9 +137,9 @@ namespace GooglePlayGames
 			callback(data);
 		}
 
-		public void ShowLeaderboardUI() { lastShownUI = "leaderboard"; Log("ShowLeaderboardUI"); }
-		public void ShowLeaderboardUI(string leaderboardId) { lastShownUI = "leaderboard:" + leaderboardId; Log("ShowLeaderboardUI " + leaderboardId); }
-		public void ShowAchievementsUI() { lastShownUI = "achievements"; Log("ShowAchievementsUI"); }
+		public void ShowLeaderboardUI() { Log("ShowLeaderboardUI"); }
+		public void ShowLeaderboardUI(string leaderboardId) { Log("ShowLeaderboardUI " + leaderboardId); }
+		public void ShowAchievementsUI() { Log("ShowAchievementsUI"); }
 	}
 
 	public class PlayGamesUserProfile : IUserProfile
@@ -218,7 +207,6 @@ namespace GooglePlayGames
 		public double percentCompleted { get; set; }
 		public bool completed { get { return percentCompleted >= 100; } }
 		public int currentSteps { get; set; }
-		public int totalSteps { get; set; }
 
 		internal PlayGamesAchievement Copy() { return (PlayGamesAchievement)MemberwiseClone(); }
 	}
@@ -226,16 +214,14 @@ namespace GooglePlayGames
 
 namespace GooglePlayGames.BasicApi
 {
-	public enum ResponseStatus { Success = 1, SuccessWithStale = 2, LicenseCheckFailed = -1, InternalError = -2, NotAuthorized = -3, VersionUpdateRequired = -4, Timeout = -5 }
-	public enum LeaderboardStart { TopScores = 1, PlayerCentered = 2 }
-	public enum LeaderboardCollection { Public = 1, Social = 2 }
-	public enum LeaderboardTimeSpan { Daily = 1, Weekly = 2, AllTime = 3 }
-	public enum DataSource { ReadCacheOrNetwork, ReadNetworkOnly }
+	public enum ResponseStatus { Success = 1, NotAuthorized = -3 }
+	public enum LeaderboardStart { PlayerCentered = 2 }
+	public enum LeaderboardCollection { Public = 1 }
+	public enum LeaderboardTimeSpan { AllTime = 3 }
+	public enum DataSource { ReadCacheOrNetwork }
 
 	public class PlayGamesClientConfiguration
 	{
-		public static readonly PlayGamesClientConfiguration DefaultConfiguration = new Builder().Build();
-
 		public class Builder
 		{
 			public PlayGamesClientConfiguration Build() { return new PlayGamesClientConfiguration(); }
@@ -250,7 +236,6 @@ namespace GooglePlayGames.BasicApi
 
 		public string Id { get; set; }
 		public ResponseStatus Status { get; set; }
-		public bool Valid { get { return Status == ResponseStatus.Success || Status == ResponseStatus.SuccessWithStale; } }
 		public IScore PlayerScore { get; set; }
 		public IScore[] Scores { get { return scores.ToArray(); } }
 
@@ -265,17 +250,15 @@ namespace GooglePlayGames.BasicApi
 
 namespace GooglePlayGames.BasicApi.SavedGame
 {
-	public enum SavedGameRequestStatus { Success = 1, TimeoutError = -1, InternalError = -2, AuthenticationError = -3, BadInputError = -4 }
-	public enum SelectUIStatus { SavedGameSelected = 1, UserClosedUI = 2, InternalError = -1, TimeoutError = -2, AuthenticationError = -3, BadInputError = -4 }
-	public enum ConflictResolutionStrategy { UseLongestPlaytime, UseOriginal, UseUnmerged }
+	public enum SavedGameRequestStatus { Success = 1, AuthenticationError = -3, BadInputError = -4 }
+	public enum SelectUIStatus { SavedGameSelected = 1, UserClosedUI = 2, AuthenticationError = -3, BadInputError = -4 }
+	public enum ConflictResolutionStrategy { UseLongestPlaytime }
 
 	public interface ISavedGameMetadata
 	{
 		bool IsOpen { get; }
 		string Filename { get; }
-		string Description { get; }
 		TimeSpan TotalTimePlayed { get; }
-		DateTime LastModifiedTimestamp { get; }
 	}
 
 	/// <summary>A kept saved game.</summary>
@@ -291,14 +274,12 @@ namespace GooglePlayGames.BasicApi.SavedGame
 	{
 		public bool IsOpen { get; set; }
 		public string Filename { get; set; }
-		public string Description { get; set; }
 		public TimeSpan TotalTimePlayed { get; set; }
-		public DateTime LastModifiedTimestamp { get; set; }
 
 		public SavedGameMetadata(string filename, SavedGameSlot slot, bool open)
 		{
 			Filename = filename; IsOpen = open;
-			if (slot != null) { Description = slot.description; TotalTimePlayed = slot.totalTimePlayed; LastModifiedTimestamp = slot.lastModified; }
+			if (slot != null) { TotalTimePlayed = slot.totalTimePlayed; }
 		}
 	}
 

@@ -6,29 +6,24 @@ namespace UnityEngine.SocialPlatforms
 {
 	public interface IUserProfile
 	{
-		string userName { get; }
 		string id { get; }
 	}
 
 	public interface ILocalUser : IUserProfile
 	{
-		bool authenticated { get; }
 		void Authenticate(Action<bool> callback);
 	}
 
 	public interface IScore
 	{
-		string leaderboardID { get; set; }
 		long value { get; set; }
 		string userID { get; }
 		int rank { get; }
-		DateTime date { get; }
 	}
 
 	public interface IAchievement
 	{
 		string id { get; set; }
-		double percentCompleted { get; set; }
 		bool completed { get; }
 	}
 

@@ -17,8 +17,6 @@ namespace UnityEngine
 		public static bool quitRequested;
 		/// <summary>Every Debug.LogError / LogException message (also logged) since the last Reset.</summary>
 		public static readonly List<string> errors = new List<string>();
-		/// <summary>Names of the audio clips played since the last Reset.</summary>
-		public static readonly List<string> sounds = new List<string>();
 		static double fixedAccumulator;
 
 		internal static void Write(string message) => log?.Invoke(message);
@@ -38,20 +36,12 @@ namespace UnityEngine
 			Physics.gravity = new Vector3(0, -9.81f, 0);
 			quitRequested = false;
 			errors.Clear();
-			sounds.Clear();
 		}
 
 		public static void RegisterScene(string name, Action builder) => World.scenes[name] = builder;
 
 		/// <summary>Destroys scene objects not marked DontDestroyOnLoad, runs the builder; Awake/OnEnable after it returns, Start next frame.</summary>
 		public static void LoadScene(string name) => World.LoadSceneNow(name);
-
-		/// <summary>Runs the builder with Awake/OnEnable deferred until it returns, in creation order.</summary>
-		public static void Build(Action builder)
-		{
-			World.BeginDefer();
-			try { builder(); } finally { World.EndDefer(); }
-		}
 
 		/// <summary>An asset root: no life cycle, not found by Find*, survives scene loads; its children are assets too.</summary>
 		public static GameObject CreatePrefab(string name) => new GameObject(name) { m_assetRoot = true };

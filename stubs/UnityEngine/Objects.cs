@@ -20,7 +20,6 @@ namespace UnityEngine
 		public Object() { World.Register(this); }
 
 		public virtual string name { get => m_name; set => m_name = value ?? ""; }
-		public int GetInstanceID() => m_id;
 		internal static bool IsNull(Object o) => ReferenceEquals(o, null) || o.m_destroyed;
 
 		public static bool operator ==(Object a, Object b)
@@ -39,8 +38,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) => Destroy(obj, 0f);
 		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) World.QueueDestroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) World.DestroyNow(obj); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => DestroyImmediate(obj);
 		public static void DontDestroyOnLoad(Object obj)
 		{
 			var go = obj as GameObject ?? (obj as Component)?.gameObject;
@@ -49,16 +46,11 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original) where T : Object => (T)World.Instantiate(original, null, false, null, null);
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)World.Instantiate(original, parent, false, null, null);
-		public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object => (T)World.Instantiate(original, parent, instantiateInWorldSpace, null, null);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)World.Instantiate(original, null, false, position, rotation);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)World.Instantiate(original, parent, false, position, rotation);
-		public static Object Instantiate(Object original) => World.Instantiate(original, null, false, null, null);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => World.Instantiate(original, null, false, position, rotation);
 
 		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 		public static Object FindObjectOfType(Type type) => World.FindObjects(type).FirstOrDefault();
 		public static T[] FindObjectsOfType<T>() where T : Object => World.FindObjects(typeof(T)).Cast<T>().ToArray();
-		public static Object[] FindObjectsOfType(Type type) => World.FindObjects(type).ToArray();
 	}
 
 	public sealed class GameObject : Object
@@ -85,11 +77,9 @@ namespace UnityEngine
 		}
 
 		public Transform transform => m_transform;
-		public GameObject gameObject => this;
 		public bool activeSelf => m_active;
 		public bool activeInHierarchy => !m_destroyed && m_active && (m_transform.m_parent == null || m_transform.m_parent.gameObject.activeInHierarchy);
 		internal bool IsAsset => m_transform.root.gameObject.m_assetRoot;
-		public bool CompareTag(string t) => tag == t;
 
 		public void SetActive(bool value)
 		{
@@ -124,12 +114,10 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() { foreach (var c in m_components) if (c is T t) return t; return default; }
-		public Component GetComponent(Type type) { foreach (var c in m_components) if (type.IsInstanceOfType(c)) return c; return null; }
 		public T[] GetComponents<T>() => m_components.OfType<T>().ToArray();
 		public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
 		public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => InChildren(includeInactive).OfType<T>().ToArray();
-		public T GetComponentInParent<T>() { for (var t = m_transform; t != null; t = t.m_parent) if (t.gameObject.activeInHierarchy) { var c = t.gameObject.GetComponent<T>(); if (c != null) return c; } return default; }
 		IEnumerable<Component> InChildren(bool includeInactive)
 		{
 			if (!includeInactive && !activeInHierarchy) yield break;
@@ -140,7 +128,6 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName) => World.SendMessage(this, methodName, null, false, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, SendMessageOptions options) => World.SendMessage(this, methodName, null, false, options);
-		public void SendMessage(string methodName, object value) => World.SendMessage(this, methodName, value, true, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, object value, SendMessageOptions options) => World.SendMessage(this, methodName, value, true, options);
 
 		public static GameObject Find(string name)
@@ -172,29 +159,13 @@ namespace UnityEngine
 		public Transform transform => m_go?.transform;
 		public override string name { get => m_go != null ? m_go.name : m_name; set { if (m_go != null) m_go.name = value; else m_name = value; } }
 		public string tag { get => m_go.tag; set => m_go.tag = value; }
-		public bool CompareTag(string t) => m_go.tag == t;
 		public T GetComponent<T>() => m_go.GetComponent<T>();
-		public Component GetComponent(Type type) => m_go.GetComponent(type);
-		public T[] GetComponents<T>() => m_go.GetComponents<T>();
 		public T GetComponentInChildren<T>() => m_go.GetComponentInChildren<T>(false);
-		public T GetComponentInChildren<T>(bool includeInactive) => m_go.GetComponentInChildren<T>(includeInactive);
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_go.GetComponentsInChildren<T>(includeInactive);
-		public T GetComponentInParent<T>() => m_go.GetComponentInParent<T>();
-		public void SendMessage(string methodName) => m_go.SendMessage(methodName);
-		public void SendMessage(string methodName, SendMessageOptions options) => m_go.SendMessage(methodName, options);
-		public void SendMessage(string methodName, object value) => m_go.SendMessage(methodName, value);
-		public void SendMessage(string methodName, object value, SendMessageOptions options) => m_go.SendMessage(methodName, value, options);
 	}
 
 	public class Behaviour : Component
 	{
 		internal bool m_enabled = true;
-		public bool enabled
-		{
-			get => m_enabled;
-			set { if (m_enabled == value) return; m_enabled = value; if (this is MonoBehaviour mb && !m_destroyed) World.SyncComponent(mb); }
-		}
-		public bool isActiveAndEnabled => m_enabled && m_go != null && m_go.activeInHierarchy;
 	}
 
 	/// <summary>Game scripts: the world calls Awake, OnEnable, Start, Update ... on them by name.</summary>
@@ -212,11 +183,6 @@ namespace UnityEngine
 			}
 			return World.StartCoroutine(this, routine);
 		}
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.m_done = true; }
-		public void StopCoroutine(IEnumerator routine) { foreach (var c in World.coroutines) if (c.m_owner == this && c.m_root == routine) c.m_done = true; }
-		public void StopAllCoroutines() => World.StopCoroutines(this);
-
-		public static void print(object message) => Debug.Log(message);
 	}
 
 	/// <summary>Position, rotation and scale relative to the parent; world values go through the parent chain.</summary>
@@ -245,15 +211,12 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 		public Vector3 lossyScale => m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale);
 		public Vector3 forward => rotation * Vector3.forward;
-		public Vector3 right => rotation * Vector3.right;
-		public Vector3 up => rotation * Vector3.up;
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
 			var v = m_localPosition + m_localRotation * Vector3.Scale(m_localScale, p);
 			return m_parent == null ? v : m_parent.TransformPoint(v);
 		}
-		public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			var v = m_parent == null ? p : m_parent.InverseTransformPoint(p);
@@ -262,7 +225,6 @@ namespace UnityEngine
 		}
 		static float Div(float a, float b) => b == 0 ? 0 : a / b;
 		public Vector3 TransformDirection(Vector3 d) => rotation * d;
-		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
 		public Transform parent { get => m_parent; set => SetParent(value, true); }
 		public Transform root { get { var t = this; while (t.m_parent != null) t = t.m_parent; return t; } }
@@ -305,11 +267,8 @@ namespace UnityEngine
 		}
 
 		public void Translate(Vector3 v) => Translate(v, Space.Self);
-		public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
 		public void Translate(Vector3 v, Space relativeTo) => position += relativeTo == Space.World ? v : TransformDirection(v);
-		public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
 		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z), Space.Self);
-		public void Rotate(float x, float y, float z, Space relativeTo) => Rotate(new Vector3(x, y, z), relativeTo);
 		public void Rotate(Vector3 eulers, Space relativeTo)
 		{
 			var q = Quaternion.Euler(eulers);
@@ -317,8 +276,6 @@ namespace UnityEngine
 			else rotation = q * rotation;
 		}
 		public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-		public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
-		public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{
 			var d = worldPosition - position;

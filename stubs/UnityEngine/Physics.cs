@@ -1,4 +1,4 @@
-// Part of the stand-in for the Unity engine: rays against sphere and box colliders, and rigid bodies moved each fixed step.
+// Part of the stand-in for the Unity engine: rays against box colliders, and rigid bodies moved each fixed step.
 using System;
 
 namespace UnityEngine
@@ -18,16 +18,12 @@ namespace UnityEngine
 		internal Collider m_Collider;
 		public Vector3 point, normal;
 		public float distance;
-		public Collider collider => m_Collider;
 		public Transform transform => m_Collider != null ? m_Collider.transform : null;
-		public Rigidbody rigidbody => m_Collider != null ? m_Collider.attachedRigidbody : null;
 	}
 
 	public abstract class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
-		public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
 		/// <summary>Entry distance along a normalized ray; a ray starting inside does not hit, as in Unity.</summary>
 		internal abstract bool Intersect(Ray ray, out float t, out Vector3 normal);
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
@@ -35,28 +31,6 @@ namespace UnityEngine
 			hitInfo = default;
 			if (!Intersect(ray, out var t, out var n) || t > maxDistance) return false;
 			hitInfo = new RaycastHit { m_Collider = this, point = ray.GetPoint(t), normal = n, distance = t };
-			return true;
-		}
-	}
-
-	public class SphereCollider : Collider
-	{
-		public Vector3 center;
-		public float radius = 0.5f;
-		internal override bool Intersect(Ray ray, out float t, out Vector3 normal)
-		{
-			t = 0; normal = default;
-			var s = transform.lossyScale;
-			float r = radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
-			var c = transform.TransformPoint(center);
-			var oc = ray.origin - c;
-			float b = Vector3.Dot(oc, ray.direction), cc = Vector3.Dot(oc, oc) - r * r;
-			if (cc <= 0) return false;
-			float disc = b * b - cc;
-			if (disc < 0) return false;
-			t = -b - (float)Math.Sqrt(disc);
-			if (t < 0) return false;
-			normal = (ray.GetPoint(t) - c).normalized;
 			return true;
 		}
 	}
@@ -93,7 +67,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	public enum ForceMode { Force = 0, Impulse = 1, Acceleration = 5 }
 
 	/// <summary>Each fixed step: forces change velocity (force / mass * dt), gravity if useGravity, velocity moves the transform.</summary>
 	public class Rigidbody : Component
@@ -103,7 +77,6 @@ namespace UnityEngine
 		public bool useGravity = true, isKinematic;
 		Vector3 m_accel, m_dv;
 		public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
-		public void AddForce(float x, float y, float z) => AddForce(new Vector3(x, y, z), ForceMode.Force);
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
 			switch (mode)
@@ -111,7 +84,6 @@ namespace UnityEngine
 				case ForceMode.Force: m_accel += force / mass; break;
 				case ForceMode.Acceleration: m_accel += force; break;
 				case ForceMode.Impulse: m_dv += force / mass; break;
-				default: m_dv += force; break;
 			}
 		}
 		internal void Integrate(float dt)
@@ -132,13 +104,10 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public const int DefaultRaycastLayers = ~(1 << 2);
-		public const int AllLayers = -1;
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) => Raycast(new Ray(origin, direction), out _, maxDistance, layerMask);
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) => Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
-		public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) => Raycast(ray, out _, maxDistance, layerMask);
-		/// <summary>Nearest enabled sphere or box collider on an active scene object whose layer is in the mask.</summary>
+		/// <summary>Nearest enabled box collider on an active scene object whose layer is in the mask.</summary>
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
 			hitInfo = default;

@@ -1,7 +1,6 @@
 // Part of the stand-in for the Unity engine: camera projection, renderers, materials, textures, sprites, animator, audio (no device, no renderer).
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -11,14 +10,10 @@ namespace UnityEngine
 		public float fieldOfView = 60f;
 		public bool orthographic;
 		public float orthographicSize = 5f;
-		public float nearClipPlane = 0.3f, farClipPlane = 1000f;
-		public float depth;
+		public float nearClipPlane = 0.3f;
 		public float aspect => (float)pixelWidth / pixelHeight;
 		public int pixelWidth => Screen.width;
 		public int pixelHeight => Screen.height;
-
-		/// <summary>The first active, enabled camera tagged "MainCamera".</summary>
-		public static Camera main => World.ActiveComponents<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
 
 		void HalfSize(float z, out float hw, out float hh)
 		{
@@ -40,37 +35,16 @@ namespace UnityEngine
 		public Vector3 ScreenToWorldPoint(Vector3 s) => ViewportToWorldPoint(ScreenToViewportPoint(s));
 		public Vector3 ScreenToViewportPoint(Vector3 s) => new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z);
 		public Vector3 ViewportToScreenPoint(Vector3 v) => new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
-		public Ray ScreenPointToRay(Vector3 s) => ViewportPointToRay(ScreenToViewportPoint(s));
-		public Ray ViewportPointToRay(Vector3 v)
-		{
-			var near = ViewportToWorldPoint(new Vector3(v.x, v.y, nearClipPlane));
-			return new Ray(near, orthographic ? transform.forward : near - transform.position);
-		}
 	}
 
 	public class Renderer : Component
 	{
 		public bool enabled = true;
 		Material[] m_materials = new Material[0];
-		bool m_instanced;
 		public Material sharedMaterial
 		{
 			get => m_materials.Length > 0 ? m_materials[0] : null;
-			set { if (m_materials.Length == 0) m_materials = new Material[1]; m_materials[0] = value; m_instanced = false; }
-		}
-		public Material[] sharedMaterials { get => (Material[])m_materials.Clone(); set { m_materials = (Material[])(value ?? new Material[0]).Clone(); m_instanced = false; } }
-		/// <summary>Like Unity: the first read makes this renderer its own copy of the shared materials.</summary>
-		public Material material
-		{
-			get { Instance(); return sharedMaterial; }
-			set { sharedMaterial = value; m_instanced = true; }
-		}
-		public Material[] materials { get { Instance(); return sharedMaterials; } set { sharedMaterials = value; m_instanced = true; } }
-		void Instance()
-		{
-			if (m_instanced) return;
-			m_instanced = true;
-			for (int i = 0; i < m_materials.Length; i++) if (m_materials[i] != null) m_materials[i] = new Material(m_materials[i]) { name = m_materials[i].name + " (Instance)" };
+			set { if (m_materials.Length == 0) m_materials = new Material[1]; m_materials[0] = value; }
 		}
 	}
 	public class MeshRenderer : Renderer { }
@@ -82,9 +56,6 @@ namespace UnityEngine
 	public class TrailRenderer : Renderer
 	{
 		public float time = 5f;
-		public bool emitting = true;
-		public int clearCount;
-		public void Clear() { clearCount++; }
 	}
 
 	public class Shader : Object
@@ -96,22 +67,16 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-		readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 		public Shader shader;
 		public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
 		public Material(Material source)
 		{
 			name = source.name; shader = source.shader;
 			colors = new Dictionary<string, Color>(source.colors);
-			textures = new Dictionary<string, Texture>(source.textures);
 		}
 		internal override Object CloneAsset() => new Material(this);
-		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 		public void SetColor(string name, Color value) => colors[name] = value;
 		public Color GetColor(string name) => colors.TryGetValue(name, out var c) ? c : Color.white;
-		public void SetTexture(string name, Texture value) => textures[name] = value;
-		public Texture GetTexture(string name) => textures.TryGetValue(name, out var t) ? t : null;
 	}
 
 	public class Texture : Object
@@ -136,18 +101,14 @@ namespace UnityEngine
 	public class TextMesh : Component
 	{
 		public string text = "";
-		public Color color = Color.white;
 	}
 
-	/// <summary>No animation runs; CrossFade/Play record the state in currentState.</summary>
+	/// <summary>No animation runs; CrossFade records the state in currentState.</summary>
 	public class Animator : Behaviour
 	{
 		public string currentState;
-		public float lastTransitionDuration;
 		public void CrossFade(string stateName, float transitionDuration) => CrossFade(stateName, transitionDuration, -1);
-		public void CrossFade(string stateName, float transitionDuration, int layer) { currentState = stateName; lastTransitionDuration = transitionDuration; }
-		public void Play(string stateName) => Play(stateName, -1);
-		public void Play(string stateName, int layer) { currentState = stateName; lastTransitionDuration = 0; }
+		public void CrossFade(string stateName, float transitionDuration, int layer) { currentState = stateName; }
 	}
 
 	public static class RenderSettings
@@ -158,7 +119,7 @@ namespace UnityEngine
 	}
 	public sealed class LightmapData
 	{
-		public Texture2D lightmapColor, lightmapDir;
+		public Texture2D lightmapColor;
 	}
 	public static class LightmapSettings
 	{
@@ -168,22 +129,10 @@ namespace UnityEngine
 	public sealed class AudioClip : Object
 	{
 		public float length { get; private set; }
-		public int samples { get; private set; }
-		public int channels { get; private set; }
-		public int frequency { get; private set; }
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-			new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, length = frequency > 0 ? (float)lengthSamples / frequency : 0 };
 	}
-	/// <summary>No audio device: what is played is recorded in EngineHost.sounds.</summary>
+	/// <summary>No audio device: nothing is played.</summary>
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
-		public float volume = 1f;
-		public bool loop;
-		public bool isPlaying { get; private set; }
-		public void Play() { if (clip != null) { isPlaying = true; EngineHost.sounds.Add(clip.name); } }
-		public void Stop() => isPlaying = false;
-		public void PlayOneShot(AudioClip c, float volumeScale = 1f) { if (c != null) EngineHost.sounds.Add(c.name); }
-		public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume = 1f) { if (c != null) EngineHost.sounds.Add(c.name); }
+		public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume = 1f) { }
 	}
 }

@@ -26,22 +26,16 @@ namespace UnityEngine
 		}
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Ended }
 	public struct Touch
 	{
-		public int fingerId;
-		public Vector2 position, deltaPosition;
+		public Vector2 position;
 		public TouchPhase phase;
-		public int tapCount;
 	}
 
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Delete = 127, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Menu = 319,
-		Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
+		Escape = 27
 	}
 
 	/// <summary>Mouse (button 0) and keys fed by EngineHost; touches are never present.</summary>
@@ -54,10 +48,8 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) => button == 0 && held;
 		public static bool GetMouseButtonUp(int button) => button == 0 && up;
 		public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
-		public static bool GetKey(KeyCode key) => keys.Contains(key);
 		public static int touchCount => 0;
 		public static Touch[] touches => new Touch[0];
-		public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
 		internal static void BeginFrame()
 		{
 			down = pendingDown; up = pendingUp; pendingDown = pendingUp = false;
@@ -74,7 +66,7 @@ namespace UnityEngine
 		public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; }
 	}
 
-	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+	public enum NetworkReachability { NotReachable = 0 }
 
 	public static class Application
 	{
@@ -100,10 +92,7 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) => EngineHost.Write(message?.ToString() ?? "Null");
-		public static void Log(object message, Object context) => Log(message);
-		public static void LogWarning(object message) => EngineHost.Write("Warning: " + message);
 		public static void LogError(object message) => EngineHost.Error("Error: " + message);
-		public static void LogError(object message, Object context) => LogError(message);
 		public static void LogException(Exception e) => EngineHost.Error("Exception: " + e);
 	}
 
@@ -124,17 +113,10 @@ namespace UnityEngine
 		public bool MoveNext() => keepWaiting;
 		public void Reset() { }
 	}
-	public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		readonly float until;
-		public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
-		public override bool keepWaiting => Time.realtimeSinceStartup < until - 1e-5f;
-	}
 
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour m_owner;
-		internal IEnumerator m_root;
 		internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
 		internal bool m_done;
 		internal object m_wait;
@@ -144,7 +126,7 @@ namespace UnityEngine
 
 	public class AsyncOperation : YieldInstruction
 	{
-		internal bool m_isDone, m_immediate;
+		internal bool m_isDone;
 		internal float m_progress;
 		internal int m_frames;
 		internal string m_scene;
@@ -152,13 +134,11 @@ namespace UnityEngine
 		public float progress => m_progress;
 	}
 
-	/// <summary>No network here: a request is done at once with an error.</summary>
+	/// <summary>No network here: a request is done at once.</summary>
 	public class WWW : CustomYieldInstruction, IDisposable
 	{
 		public WWW(string url) { this.url = url; }
 		public string url { get; }
-		public bool isDone => true;
-		public string error => "Cannot resolve destination host";
 		public Texture2D texture => new Texture2D(8, 8);
 		public override bool keepWaiting => false;
 		public void Dispose() { }
@@ -167,25 +147,15 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-	public struct Scene
-	{
-		internal Scene(string name) { this.name = name; }
-		public string name { get; }
-		public bool isLoaded => name == World.sceneName;
-	}
-
 	/// <summary>Scenes are builders the host registered (EngineHost.RegisterScene).</summary>
 	public static class SceneManager
 	{
-		public static Scene GetActiveScene() => new Scene(World.sceneName);
 		/// <summary>Progress climbs 0.1 a frame to 0.9, then the scene switches at the end of a frame and isDone turns true.</summary>
-		public static AsyncOperation LoadSceneAsync(string sceneName) => Queue(sceneName, false);
-		/// <summary>Switches at the end of the current frame, as Unity does.</summary>
-		public static void LoadScene(string sceneName) => Queue(sceneName, true);
-		static AsyncOperation Queue(string sceneName, bool immediate)
+		public static AsyncOperation LoadSceneAsync(string sceneName) => Queue(sceneName);
+		static AsyncOperation Queue(string sceneName)
 		{
 			if (!World.scenes.ContainsKey(sceneName)) { Debug.LogError($"Scene '{sceneName}' couldn't be loaded because it has not been added to the build settings"); return null; }
-			var op = new AsyncOperation { m_scene = sceneName, m_immediate = immediate };
+			var op = new AsyncOperation { m_scene = sceneName };
 			World.sceneOps.Add(op);
 			return op;
 		}

@@ -1,10 +1,7 @@
 // Part of the stand-in for the Unity engine: the UnityEngine.UI components the game uses (nothing is drawn).
 namespace UnityEngine.UI
 {
-	public abstract class Graphic : Behaviour
-	{
-		public Color color = Color.white;
-	}
+	public abstract class Graphic : Behaviour { }
 	public abstract class MaskableGraphic : Graphic { }
 
 	public class Image : MaskableGraphic

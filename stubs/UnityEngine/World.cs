@@ -20,7 +20,6 @@ namespace UnityEngine
 		internal static List<AsyncOperation> sceneOps = new List<AsyncOperation>();
 		internal static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		internal static Dictionary<string, Object> resources = new Dictionary<string, Object>();
-		internal static string sceneName = "";
 		internal static bool inEndOfFrame, inFrame;
 		static int deferDepth;
 		static readonly List<MonoBehaviour> pending = new List<MonoBehaviour>();
@@ -33,7 +32,7 @@ namespace UnityEngine
 			foreach (var o in all) o.m_destroyed = true;
 			all.Clear(); gameObjects.Clear(); behaviours.Clear(); startQueue.Clear(); coroutines.Clear();
 			destroyQueue.Clear(); sceneOps.Clear(); scenes.Clear(); resources.Clear(); pending.Clear(); pendingSet.Clear();
-			sceneName = ""; deferDepth = 0; inEndOfFrame = inFrame = false;
+			deferDepth = 0; inEndOfFrame = inFrame = false;
 		}
 
 		internal static IEnumerable<GameObject> SceneObjects() { foreach (var g in gameObjects.ToArray()) if (!g.m_destroyed && !g.IsAsset) yield return g; }
@@ -188,7 +187,7 @@ namespace UnityEngine
 		// ---- coroutines ----
 		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator e)
 		{
-			var co = new Coroutine { m_owner = mb, m_root = e };
+			var co = new Coroutine { m_owner = mb };
 			co.m_stack.Push(e);
 			coroutines.Add(co);
 			Advance(co);
@@ -306,7 +305,6 @@ namespace UnityEngine
 			if (!scenes.TryGetValue(name, out var builder)) throw new ArgumentException($"Scene '{name}' is not registered (EngineHost.RegisterScene)");
 			foreach (var g in SceneObjects().ToArray())
 				if (g.transform.m_parent == null && !g.m_dontDestroy) DestroyNow(g);
-			sceneName = name;
 			BeginDefer();
 			try { builder(); } finally { EndDefer(); }
 		}
@@ -316,7 +314,7 @@ namespace UnityEngine
 			foreach (var op in sceneOps.ToArray())
 			{
 				op.m_frames++;
-				if (op.m_immediate || op.m_frames > 9)
+				if (op.m_frames > 9)
 				{
 					sceneOps.Remove(op);
 					LoadSceneNow(op.m_scene);
