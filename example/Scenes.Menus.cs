@@ -8,8 +8,8 @@ using Object = UnityEngine.Object;
 
 public static partial class Scenes
 {
-	/// <summary>A MenuAnim menu (panel slide and shade fade, with a linked menu) and a tagged
-	/// MenuAnchorAnim menu (anchored frame and backdrop, FsmActions as its event receiver) under
+	/// <summary>A MenuAnim menu (panel slide and tint, shade fade, with a linked menu) and a tagged
+	/// MenuAnchorAnim menu (anchored frame and its tint, backdrop, FsmActions as its event receiver) under
 	/// the scene's MenuProvider, buttons to overlap, switch and peel them; the item option
 	/// display and the option kinds; the profile icon's fallback sprite, the level test; the clay
 	/// prefab, spinners, highlight and AppData's tables.</summary>
@@ -26,7 +26,9 @@ public static partial class Scenes
 		Transform panel = Obj("Panel", menu.transform).transform;
 		Vector3 slide = new Vector3(0, -10, 0);
 		menu.animData = new[] { new MenuAnim.AnimData { anchorTrans = panel, openOffset = slide, closeOffset = slide, openAnimTime = 0.5f, closeAnimTime = 0.5f, openEase = Ease.Linear, closeEase = Ease.Linear } };
-		menu.animColorData = new[] { Fade(Add<SpriteRenderer>("Dim", menu.transform), 0.3f) };
+		MenuAnim.AnimColorData tint = Fade(panel.gameObject.AddComponent<SpriteRenderer>(), 0.3f);
+		tint.closeAnimTime = 0.52f;
+		menu.animColorData = new[] { Fade(Add<SpriteRenderer>("Dim", menu.transform), 0.3f), tint };
 		menu.linkedMenu = new[] { linked.gameObject };
 
 		MenuAnchorAnim anchor = Obj("MenuAnchorAnim", null, typeof(RectTransform)).AddComponent<MenuAnchorAnim>();
@@ -35,7 +37,9 @@ public static partial class Scenes
 		anchor.animData = new[] { new MenuAnchorAnim.AnimData { anchorTrans = frame, openOffset = new Vector3(400, 0, 0), closeOffset = new Vector3(0, -600, 0), openAnimTime = 0.4f, openDelayTime = 0.1f, closeAnimTime = 0.3f, openEase = Ease.OutBack, closeEase = Ease.InSine } };
 		SpriteRenderer backdrop = Add<SpriteRenderer>("Backdrop", anchor.transform);
 		backdrop.color = new Color(0, 0, 0, 0.5f);
-		anchor.animColorData = new[] { new MenuAnchorAnim.AnimColorData { sprite = backdrop, openColor = Color.clear, closeColor = Color.clear, openAnimTime = 0.2f, closeAnimTime = 0.2f } };
+		SpriteRenderer frameTint = frame.gameObject.AddComponent<SpriteRenderer>();
+		anchor.animColorData = new[] { new MenuAnchorAnim.AnimColorData { sprite = backdrop, openColor = Color.clear, closeColor = Color.clear, openAnimTime = 0.2f, closeAnimTime = 0.2f },
+			new MenuAnchorAnim.AnimColorData { sprite = frameTint, openColor = Color.clear, closeColor = Color.clear, openAnimTime = 0.2f, closeAnimTime = 0.4f } };
 		anchor.eventReciever = actions.gameObject;
 		anchor.isRealTime = true;
 		provider.menus = provider.menus.Concat(new[] { menu.gameObject, anchor.gameObject, linked.gameObject }).ToArray();

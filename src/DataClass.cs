@@ -46,6 +46,7 @@ public class DataClass : MonoBehaviour {
 
 	void OnApplicationQuit(){
 		appIsEnd = true;
+		if(notYetSaveTime) SaveUserDataBasic();
 	}
 
 	void OnEnable(){
@@ -96,8 +97,8 @@ public class DataClass : MonoBehaviour {
 		}
 	}
 	void Update(){
-		// This flushes a deferred save. It is skipped once the app is quitting, so a save still
-		// pending at quit never reaches disk.
+		// This flushes a deferred save. It is skipped once the app is quitting; a save still
+		// pending at quit is written by OnApplicationQuit.
 		if(!appIsEnd && notYetSaveTime && Time.realtimeSinceStartup > lastSaveTime+1){
 			SaveUserData();
 		}
@@ -296,18 +297,18 @@ public class DataClass : MonoBehaviour {
 		gameData.selectedGameMode = GetRandomMode();
 
 		List<SeasonData> seasons = userData.GetSeasonData (gameData.selectedGameMode);
-		int maxSeason = 0;
+		int maxSeason = seasons.Count - 1;
 		// maxSeason becomes the index before the first locked season. If every season is playable
-		// it stays 0.
+		// it stays the last one.
 		for (int i = 0; i < seasons.Count; ++i) {
 			if (seasons [i].isPlayable == false) {
 				maxSeason = Mathf.Max (0, (i - 1));
 				break;
 			}
 		}
-		// The integer Random.Range excludes its upper bound, so the pick is below maxSeason. When
+		// The integer Random.Range excludes its upper bound, so the pick is up to maxSeason. When
 		// maxSeason is 0 the result is season 0.
-		gameData.selectedSeason = UnityEngine.Random.Range (0, maxSeason);
+		gameData.selectedSeason = UnityEngine.Random.Range (0, maxSeason + 1);
 		userData.recentGameMode = gameData.selectedGameMode;
 
 		gameData.vsPlayerData = new CharacterData(true, true);

@@ -581,8 +581,7 @@ public class GameServiceManager : MonoBehaviour
 
 	public IUserProfile GetMyLPlayerInfo()
 	{
-		// The lookup key is the current rank as text, not a user id.
-		string playerKey = currentRank.ToString();
+		string playerKey = playerInfo.id;
 		if(profileCache.ContainsKey(playerKey))
 		{
 			return profileCache[playerKey];
@@ -672,8 +671,8 @@ public class GameServiceManager : MonoBehaviour
 			return;
 		}
 
-		// The flag is set before the coroutine starts. It is cleared only after the request
-		// returns, and never when the device is offline.
+		// The flag is set before the coroutine starts. It is cleared after the request returns,
+		// or at once when the device is offline.
 		profileIconIsLoading[url] = true;
 		StartCoroutine(LoadWWWProfileIcon(url));
 	}
@@ -719,15 +718,20 @@ public class GameServiceManager : MonoBehaviour
 
 			// Textures of 10 pixels or fewer on a side are not cached, so the fallback sprite
 			// keeps showing.
-			if (www.texture.width > 10 && www.texture.height > 10)
+			Texture2D texture = www.texture;
+			if (texture.width > 10 && texture.height > 10)
 			{
 				profileIconCache[url] = Sprite.Create(
-					www.texture,
-					new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+					texture,
+					new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 			}
 			
 			www.Dispose ();
 			www = null;
+		}
+		else
+		{
+			profileIconIsLoading[url] = false;
 		}
 	}
 
@@ -882,10 +886,10 @@ public class GameServiceManager : MonoBehaviour
         if (status == SavedGameRequestStatus.Success)
         {
 			// A payload that cannot be turned back into UserData, or any later failure, shows the
-			// load-failed message. Local data may already have been partly replaced by then.
+			// load-failed message and puts the local data back.
+			UserData ud = DataClass.Instance.userData;
 			try
 			{
-				UserData ud = DataClass.Instance.userData;
 				UserData cud = DCFileManager.ByteArrayToObject<UserData>(data);
 
 				DCFileData newFileData2 = DCFileManager.getFileData ("userData", false);
@@ -908,6 +912,8 @@ public class GameServiceManager : MonoBehaviour
 			}
 			catch
 			{
+				DCFileManager.getFileData("userData", false).FileBody = ud;
+				DataClass.Instance.userData = ud;
 				ToasterMessage.Instance.SetSimpleMessage(
 					Localization.Get("cloudLoadNO"),
 					string.Empty

@@ -164,12 +164,12 @@ public class LoadSceneUI : MonoBehaviour
 												// already has an id keeps it.
 												if (string.IsNullOrEmpty(DataClass.Instance.userData.igaworksUserId)) {
 														DataClass.Instance.userData.igaworksUserId = IgaworksHandler.GenerateRandomString(20);
-														DataClass.Instance.userData.isGuest = 1;
-														DataClass.Instance.SaveUserData();
-
-														IgaworksHandler.Instance.Initialize(DataClass.Instance.userData.igaworksUserId);
-														IgaworksHandler.Instance.RequestPopupResource();
 												}
+												DataClass.Instance.userData.isGuest = 1;
+												DataClass.Instance.SaveUserData();
+
+												IgaworksHandler.Instance.Initialize(DataClass.Instance.userData.igaworksUserId);
+												IgaworksHandler.Instance.RequestPopupResource();
 
 												NextScene();
 										} else {
@@ -242,6 +242,7 @@ public class LoadSceneUI : MonoBehaviour
 						// dialogue.
 						if (dialogue.activeSelf) {
 								dialogue.SetActive(false);
+								StopFakeScene();
 								TurnOnBtn();
 								isQuit = false;
 						} else if (exitDlg.activeSelf) {

@@ -108,10 +108,9 @@ public class MenuAnchorAnim : MonoBehaviour, IMenu
 
 
 						for (int i = 0; i < animColorData.Length; i ++) {
-								// A sprite that is also an anchor target is not killed; killing it
-								// would stop the position tween started just above.
-								if (!isOverlaped[i])
-										animColorData[i].sprite.DOKill();
+								// Only the sprite's own tweens are killed; a position tween on the
+								// same object keeps running.
+								animColorData[i].sprite.DOKill();
 
 								if (prevState < 1) {
 										animColorData[i].sprite.color = animColorData[i].openColor;
@@ -174,8 +173,7 @@ public class MenuAnchorAnim : MonoBehaviour, IMenu
 						}
 						
 						for (int i = 0; i < animColorData.Length; i ++) {
-								if (!isOverlaped[i])
-										animColorData[i].sprite.DOKill();
+								animColorData[i].sprite.DOKill();
 
 								if (i + animData.Length == closeCompleteAnimIndex) {
 										animColorData[i].sprite.DOColor(animColorData[i].closeColor, animColorData[i].closeAnimTime).SetDelay(animColorData[i].closeDelayTime).SetEase(animColorData[i].closeEase).OnComplete(() => {

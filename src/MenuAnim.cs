@@ -98,10 +98,9 @@ public class MenuAnim : MonoBehaviour, IMenu
 
 
 						for (int i = 0; i < animColorData.Length; i ++) {
-								// An overlapped sprite is not killed so its position tween keeps
-								// running.
-								if (!isOverlaped[i])
-										animColorData[i].sprite.DOKill();
+								// Only the sprite's own tweens are killed; a position tween on
+								// the same object keeps running.
+								animColorData[i].sprite.DOKill();
 
 								if (prevState < 1) {
 										animColorData[i].sprite.color = animColorData[i].openColor;
@@ -156,8 +155,7 @@ public class MenuAnim : MonoBehaviour, IMenu
 						}
 						
 						for (int i = 0; i < animColorData.Length; i ++) {
-								if (!isOverlaped[i])
-										animColorData[i].sprite.DOKill();
+								animColorData[i].sprite.DOKill();
 
 								if (i + animData.Length == closeCompleteAnimIndex) {
 										animColorData[i].sprite.DOColor(animColorData[i].closeColor, animColorData[i].closeAnimTime).SetDelay(animColorData[i].closeDelayTime).SetEase(animColorData[i].closeEase).OnComplete(() => {

@@ -56,14 +56,13 @@ public class PlayerLevelExp : DCLevelExp
 	{
 		if (level < 0) level = Level;
 		int shipLvPtrn = 0;
-		// Levels above 29 fall through and keep pattern 0, giving 3.
 		if(level <= 3) shipLvPtrn = 0;
 		else if(level <= 8) shipLvPtrn = 1;
 		else if(level <= 18) shipLvPtrn = 2;
 		else if(level <= 28) shipLvPtrn = 3;
-		else if(level <= 29) shipLvPtrn = 4;
+		else shipLvPtrn = 4;
 
-		// Result ranges from 3 at level 3 or below to 7 at level 29.
+		// Result ranges from 3 at level 3 or below to 7 from level 29 on.
 		return 3 + shipLvPtrn;
 	}
 }

@@ -237,7 +237,7 @@ public class ScoreboardData
         // Scores are checked in fixed pairs (0-1, 2-3 and so on); a trailing odd shot is ignored.
         for(int i = 0; i < scoreList.Count / 2; i++)
         {
-            if(scoreList[i * 2] > 0f && scoreList[i * 2 + 1] > 0f)
+            if(IsPerfectShot(i * 2) && IsPerfectShot(i * 2 + 1))
                 count++;
         }
 

@@ -77,12 +77,13 @@ public class SeasonStatic : MonoBehaviour
 	public static void MakeList()
 	{
 		if (dict != null)
+		{
 			list = dict.OrderBy(kp => kp.Key).Select(kp => kp.Value).ToList();
 
-		// Unlike the line above, these are not guarded against a null dictionary. Ordering by name
-		// is what gives the season index used in GetSeasonStatic.
-		rifleList = dict.OrderBy(pair => pair.Key).Where(pair => pair.Value.gameMode == DCGameMode.Rifle).Select(pair => pair.Value).ToList();
-		pistolList = dict.OrderBy(pair => pair.Key).Where(pair => pair.Value.gameMode == DCGameMode.Pistol).Select(pair => pair.Value).ToList();
+			// Ordering by name is what gives the season index used in GetSeasonStatic.
+			rifleList = dict.OrderBy(pair => pair.Key).Where(pair => pair.Value.gameMode == DCGameMode.Rifle).Select(pair => pair.Value).ToList();
+			pistolList = dict.OrderBy(pair => pair.Key).Where(pair => pair.Value.gameMode == DCGameMode.Pistol).Select(pair => pair.Value).ToList();
+		}
 	}
 
 	public static SeasonStatic GetSeasonStatic(DCGameMode gameMode, int seasonNum)

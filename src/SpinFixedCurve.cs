@@ -35,7 +35,7 @@ public class SpinFixedCurve : MonoBehaviour {
 				if( this.rigid != null )
 				{
 					this.ApplyDelta(
-						ignoreTimeScale ? this.realDelta : Time.smoothDeltaTime );
+						ignoreTimeScale ? Time.fixedUnscaledDeltaTime : Time.fixedDeltaTime );
 				}
 			}
 		}
@@ -65,8 +65,8 @@ public class SpinFixedCurve : MonoBehaviour {
 	
 	void Update()
 	{
-        // realDelta is measured here every frame even when FixedUpdate does the rotating, and is
-        // zero-based until the second frame.
+        // realDelta is measured here every frame for the rotation below, and is zero-based until
+        // the second frame.
         realDelta = Time.realtimeSinceStartup - oldRealTime;
 		this.oldRealTime = Time.realtimeSinceStartup;
 

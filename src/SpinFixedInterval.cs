@@ -23,7 +23,7 @@ public class SpinFixedInterval : MonoBehaviour {
 	{
 		if( this.GetComponent<Rigidbody>() != null )
 		{
-			timer += ignoreTimeScale ? realDelta : Time.smoothDeltaTime;
+			timer += ignoreTimeScale ? Time.fixedUnscaledDeltaTime : Time.fixedDeltaTime;
 
 			// With interval at zero or below, a step fires on every tick that adds positive time.
 			if( timer > interval )

@@ -44,9 +44,13 @@ public class TrackingAimPoint : MonoBehaviour
 
 		Vector3 pos2 = DataClass.Instance.gameData.mainCam.ViewportToWorldPoint(pos);
 		target.position = pos2;
-		// LookAt replaces the whole rotation, so the small pitch below must come after it.
-		gunTrans.LookAt(target);
-		gunTrans.transform.Rotate(2f,0,0);
+		// LookAt replaces the whole rotation, so the small pitch below must come after it. The
+		// "anchor" child lookup in Awake may have found nothing.
+		if (gunTrans != null)
+		{
+			gunTrans.LookAt(target);
+			gunTrans.transform.Rotate(2f,0,0);
+		}
 	}
 
 	public void ResetPosition()

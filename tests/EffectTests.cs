@@ -40,10 +40,9 @@ public class EffectTests
 			"call AppData GetRewardForBonusStage 3", "call AppData GetCharObj Pistol", "print AppData charPistolBody", "call AppData GetCharObj 2" }).ToArray());
 		float[][] v = output.Where(l => l.StartsWith("[")).Select(Vec).ToArray();
 		float[] turned = Enumerable.Range(0, 4).Select(i => (v[4 + i][2] - v[i][2] + 360) % 360).ToArray();
-		// Half a second: five 30-degree steps, and a quarter turn at 0.25 + 0.25 turns a second.
-		Assert.Equal(150, turned[0], 2);
-		Assert.Equal(90, turned[1], 2);
-		Assert.True(turned[2] > 0 && turned[3] > 0);
+		// Half a second: five 30-degree steps, and a quarter turn at 0.25 + 0.25 turns a second, the
+		// same on the physics steps of a Rigidbody.
+		for (int i = 0; i < 4; i++) Assert.Equal(i % 2 == 0 ? 150 : 90, turned[i], 2);
 		Assert.Equal(new[] { 2f, 1, 3 }, new[] { v[8][0], v[9][0], v[10][0] });
 		Assert.True(v[11][0] > 0 && v[11][0] < 1);
 		string[] last = output.TakeLast(7).ToArray();

@@ -85,5 +85,8 @@ public class LeaderboardCacheTests
 		Assert.Equal(2, gsm.UpdatePlayerScoreCachedLeaderboard("low", 35, 0));
 		Assert.Equal(2, gsm.UpdatePlayerScoreCachedLeaderboard("low", 50, 0));
 		Assert.Equal(new[] { "p2", "p1", "p3" }, new[] { 1, 2, 3 }.Select(r => gsm.GetScoreDataFromCachedLeaderboard("low", r, 0).userID));
+		// The player's own profile is found by id once the profiles are loaded.
+		gsm.LoadUserProfile(new[] { "p1" }, profiles => { });
+		Assert.Equal("p1", gsm.GetMyLPlayerInfo().id);
 	}
 }

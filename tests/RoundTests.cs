@@ -156,8 +156,20 @@ public class RoundTests
 		// Won with every rival out; the scene has two rifle seasons and two pistol ones.
 		string[] won = new[] { "set DataClass userData.rifleRecentStageNum 499" }.Concat(Call("GameFinalStart"))
 			.Concat(Enumerable.Range(1, 5).Select(i => $"set DataClass gameData.scoreboardList[{i}].shotCount -1")).Concat(Call("GameFinalEnd")).ToArray();
-		string[] v = Run(Start(), won, Print("userData.rifleSeasonData.Count"), Call("SelectStage 1 0"), won, Print("userData.rifleSeasonData.Count"));
-		Assert.Equal(new[] { "2", "2" }, v);
+		string[] v = Run(Start(), won, Print("userData.rifleSeasonData.Count"), Call("SelectStage 1 0"), won, Print("userData.rifleSeasonData.Count"),
+			Enumerable.Range(0, 20).SelectMany(_ => Call("MakeRandomBattleData").Concat(Print("gameData.selectedGameMode", "gameData.selectedSeason"))));
+		Assert.Equal(new[] { "2", "2" }, v.Take(2));
+		// A random battle picks from every playable season of its mode: both rifle ones, pistol's first.
+		Assert.Equal(new[] { "0 0", "0 1", "1 0" }, Enumerable.Range(0, 20).Select(i => v[2 + 2 * i] + " " + v[3 + 2 * i]).Distinct().OrderBy(p => p));
+	}
+
+	[Fact]
+	public void PerfectDoubleCountsOnlyPairsOfPerfectShots()
+	{
+		string mission = "set DataClass gameData.currentStageData.missionList[0].";
+		string[] v = Run(Start(), Call("GameQualifyStart"), mission + "missionType PerfectDouble", mission + "missionValue 1", Shots("ShotResult", 7.2f, 7.9f),
+			Print("gameData.currentStageData.missionClearFlag[0]"), Shots("ShotResult", 10.6f, 10.7f), Print("gameData.currentStageData.missionClearFlag[0]"));
+		Assert.Equal(new[] { "false", "true" }, v);
 	}
 
 	[Fact]

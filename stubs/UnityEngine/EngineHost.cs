@@ -69,6 +69,7 @@ namespace UnityEngine
 
 			fixedAccumulator += Time.deltaTime;
 			float frameDelta = Time.deltaTime;
+			Time.fixedUnscaledDeltaTime = Time.timeScale > 0 ? Time.fixedDeltaTime / Time.timeScale : 0;
 			while (Time.fixedDeltaTime > 0 && fixedAccumulator >= Time.fixedDeltaTime - 1e-6)
 			{
 				fixedAccumulator -= Time.fixedDeltaTime;

@@ -18,6 +18,7 @@ namespace UnityEngine
 		public static float realtimeSinceStartup { get; internal set; }
 		public static int frameCount { get; internal set; }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
+		public static float fixedUnscaledDeltaTime { get; internal set; }
 		public static float timeScale { get => s_timeScale; set => s_timeScale = Math.Max(0f, value); }
 		internal static void Reset()
 		{
