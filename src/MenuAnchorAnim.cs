@@ -12,7 +12,6 @@ public class MenuAnchorAnim : MonoBehaviour, IMenu
 
 		List<Vector3> pos;
 		List<Color32> color;
-		List<bool> isOverlaped;
 
 		public bool isRealTime;
 
@@ -207,7 +206,6 @@ public class MenuAnchorAnim : MonoBehaviour, IMenu
 		{
 				pos = new List<Vector3>();
 				color = new List<Color32>();
-				isOverlaped = new List<bool>();
 
 				float comparetime = -1;
 				float comparetime2 = -1;
@@ -229,7 +227,6 @@ public class MenuAnchorAnim : MonoBehaviour, IMenu
 				
 				for (int i = 0; i < animColorData.Length; i ++) {
 						color.Add(animColorData[i].sprite.color);
-						isOverlaped.Add(IsOverlapTarget(i));
 
 						if (animColorData[i].openAnimTime + animColorData[i].openDelayTime > comparetime) {
 								openCompleteAnimIndex = i + animData.Length;
@@ -243,20 +240,6 @@ public class MenuAnchorAnim : MonoBehaviour, IMenu
 				}
 
 				inited = true;
-		}
-
-		/// <summary>
-		/// True when a colour sprite shares a GameObject with a position tween, so DOKill would
-		/// also stop that tween.
-		/// </summary>
-		bool IsOverlapTarget(int animColorindex)
-		{
-				for (int i = 0; i < animData.Length; i ++) {
-						if (animData[i].anchorTrans.gameObject == animColorData[animColorindex].sprite.gameObject)
-								return true;
-				}
-
-				return false;
 		}
 
 		void Awake()

@@ -10,7 +10,6 @@ public class MenuAnim : MonoBehaviour, IMenu
 		#region implemented abstract members of IMenu
 		List<Vector3> pos;
 		List<Color32> color;
-		List<bool> isOverlaped;
 
 		public bool isRealTime;
 
@@ -184,7 +183,6 @@ public class MenuAnim : MonoBehaviour, IMenu
 		{
 				pos = new List<Vector3>();
 				color = new List<Color32>();
-				isOverlaped = new List<bool>();
 				
 				float comparetime = -1;
 				float comparetime2 = -1;
@@ -206,7 +204,6 @@ public class MenuAnim : MonoBehaviour, IMenu
 
 				for (int i = 0; i < animColorData.Length; i ++) {
 						color.Add(animColorData[i].sprite.color);
-						isOverlaped.Add(IsOverlapTarget(i));
 
 						if (animColorData[i].openAnimTime + animColorData[i].openDelayTime > comparetime) {
 								openCompleteAnimIndex = i + animData.Length;
@@ -220,19 +217,6 @@ public class MenuAnim : MonoBehaviour, IMenu
 				}
 
 				inited = true;
-		}
-
-		/// <summary>
-		/// Checks whether a colour sprite is also moved by a position tween.
-		/// </summary>
-		bool IsOverlapTarget(int animColorindex)
-		{
-				for (int i = 0; i < animData.Length; i ++) {
-						if (animData[i].anchorTrans.gameObject == animColorData[animColorindex].sprite.gameObject)
-								return true;
-				}
-
-				return false;
 		}
 
 		void Awake()
