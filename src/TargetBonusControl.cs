@@ -78,9 +78,9 @@ public class TargetBonusControl : MonoBehaviour {
 
         // Looping tweens from the last cycle must be killed before the anchors are reset, or they
         // keep moving the anchors.
-        DG.Tweening.DOTween.Kill(xAnimAnchor, false);
-		DG.Tweening.DOTween.Kill(rotAnimAnchor, false);
-        DG.Tweening.DOTween.Kill(yAnimAnchor, false);
+        DOTween.Kill(xAnimAnchor, false);
+		DOTween.Kill(rotAnimAnchor, false);
+        DOTween.Kill(yAnimAnchor, false);
 
 		xInit = Random.Range(-xAnimOffset, xAnimOffset);
 		xAnimAnchor.localPosition = new Vector3(xInit, 0, 0);
@@ -134,41 +134,31 @@ public class TargetBonusControl : MonoBehaviour {
 		{
 			// An endless, speed-based linear path from the start out to one side, back, out to the
 			// other side, and back. It loops until it is killed.
-			DG.Tweening.TweenSettingsExtensions.SetSpeedBased<DG.Tweening.Core.TweenerCore<UnityEngine.Vector3, DG.Tweening.Plugins.Core.PathCore.Path, DG.Tweening.Plugins.Options.PathOptions>>
-				(DG.Tweening.TweenSettingsExtensions.SetLoops<DG.Tweening.Core.TweenerCore<UnityEngine.Vector3, DG.Tweening.Plugins.Core.PathCore.Path, DG.Tweening.Plugins.Options.PathOptions>>
-					(
-						DG.Tweening.TweenSettingsExtensions.SetEase<DG.Tweening.Core.TweenerCore<UnityEngine.Vector3, DG.Tweening.Plugins.Core.PathCore.Path, DG.Tweening.Plugins.Options.PathOptions>>
-						(xAnimAnchor.DOLocalPath(new Vector3[]
-							{
-								new Vector3(xInit, 0, 0),
-								new Vector3(-xPos, 0, 0),
-								new Vector3(xInit, 0, 0), 
-								new Vector3(xPos, 0, 0), 
-								new Vector3(xInit, 0, 0), 
-							},
-							speed,
-							DG.Tweening.PathType.Linear,
-							DG.Tweening.PathMode.Full3D), Ease.Linear), 
-						-1), true);
+			xAnimAnchor.DOLocalPath(new Vector3[]
+				{
+					new Vector3(xInit, 0, 0),
+					new Vector3(-xPos, 0, 0),
+					new Vector3(xInit, 0, 0), 
+					new Vector3(xPos, 0, 0), 
+					new Vector3(xInit, 0, 0), 
+				},
+				speed,
+				PathType.Linear,
+				PathMode.Full3D).SetEase(Ease.Linear).SetLoops(-1).SetSpeedBased(true);
 		}
 		if (isYMoveAnim)
 		{
 			// An endless vertical bob from 0 down to yAnimOffset and back, at the same speed as
 			// the horizontal path.
-			DG.Tweening.TweenSettingsExtensions.SetSpeedBased<DG.Tweening.Core.TweenerCore<UnityEngine.Vector3, DG.Tweening.Plugins.Core.PathCore.Path, DG.Tweening.Plugins.Options.PathOptions>>
-				(DG.Tweening.TweenSettingsExtensions.SetLoops<DG.Tweening.Core.TweenerCore<UnityEngine.Vector3, DG.Tweening.Plugins.Core.PathCore.Path, DG.Tweening.Plugins.Options.PathOptions>>
-					(
-						DG.Tweening.TweenSettingsExtensions.SetEase<DG.Tweening.Core.TweenerCore<UnityEngine.Vector3, DG.Tweening.Plugins.Core.PathCore.Path, DG.Tweening.Plugins.Options.PathOptions>>
-						(yAnimAnchor.DOLocalPath(new Vector3[]
-							{
-								Vector3.zero,
-								new Vector3(0, yAnimOffset, 0), 
-								Vector3.zero, 
-							},
-							speed,
-							DG.Tweening.PathType.Linear,
-							DG.Tweening.PathMode.Full3D), Ease.Linear), 
-						-1), true);
+			yAnimAnchor.DOLocalPath(new Vector3[]
+				{
+					Vector3.zero,
+					new Vector3(0, yAnimOffset, 0), 
+					Vector3.zero, 
+				},
+				speed,
+				PathType.Linear,
+				PathMode.Full3D).SetEase(Ease.Linear).SetLoops(-1).SetSpeedBased(true);
 		}
 		if (isRotAnim)
 		{
@@ -217,9 +207,9 @@ public class TargetBonusControl : MonoBehaviour {
     public void TargetBreak()
     {
         // Stops every motion before the break effect and the state tab switch.
-        DG.Tweening.DOTween.Kill(xAnimAnchor, false);
-        DG.Tweening.DOTween.Kill(rotAnimAnchor, false);
-        DG.Tweening.DOTween.Kill(yAnimAnchor, false);
+        DOTween.Kill(xAnimAnchor, false);
+        DOTween.Kill(rotAnimAnchor, false);
+        DOTween.Kill(yAnimAnchor, false);
 
 		if (explodeFXPrefab != null)
 		{
