@@ -12,7 +12,6 @@ public class BGEnvConst : ConstData<BGEnvConst> {
 
 	public void SetupRenderSetting()
 	{
-		LightmapData lm = new LightmapData();
 		// skyColor must hold at least three entries, for sky, equator and ground.
 		RenderSettings.ambientSkyColor = skyColor[0];
 		RenderSettings.ambientEquatorColor = skyColor[1];
@@ -35,10 +34,9 @@ public class BGEnvConst : ConstData<BGEnvConst> {
 	void LoadLightmap(Texture2D map)
 	{
 		LightmapData[] lightmapData = new LightmapData[1];
-		Texture2D near = map as Texture2D;
 
 		lightmapData [0] = new LightmapData();
-		lightmapData [0].lightmapColor = near;
+		lightmapData [0].lightmapColor = map;
 
 		// Replaces every scene lightmap with this single texture, so lightmapped objects should
 		// use lightmap index 0.

@@ -49,8 +49,7 @@ public class ConstDataLoader<T> : MonoBehaviour where T : ConstData<T>
 
     void GetConstCount(Transform t)
     {
-        var _ccc = t.GetComponent<ConstDataLoader<T>>();
-        if (_ccc != null) {
+        if (t.GetComponent<ConstDataLoader<T>>() != null) {
             cCount++;
         }
         for (int i = 0; i < t.childCount; i++) {

@@ -223,7 +223,7 @@ public class DataClass : MonoBehaviour {
 	// 모드 선정 
 
 	public void SelectGameMode(int num){
-		gameData.selectedGameMode = (DCGameMode)Enum.ToObject(typeof(DCGameMode), num);
+		gameData.selectedGameMode = (DCGameMode)num;
 		userData.recentGameMode = gameData.selectedGameMode;
 		gameData.gameType = GameData.GameType.singleGame;
 	}

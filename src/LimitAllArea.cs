@@ -45,7 +45,6 @@ public class LimitAllArea : MonoBehaviour {
         Vector3 _worldpos = cam.WorldToScreenPoint(pos);
         // Puts the point on the near clip plane so the world position matches the UI camera depth.
         _worldpos.z = cam.nearClipPlane;
-        Vector3 _result = cam.ScreenToWorldPoint(_worldpos);
-        return _result;
+        return cam.ScreenToWorldPoint(_worldpos);
     }
 }

@@ -34,10 +34,8 @@ public class LoadSceneUI : MonoBehaviour
 
 		void Awake()
 		{
-				string la = SettingData.GetLanCodeAtAppStart();
-
 				// Set in Awake so the language is fixed before any Start reads localized text.
-				Localization.language = la;
+				Localization.language = SettingData.GetLanCodeAtAppStart();
 
 				gaugeImage.fillAmount = 0f;
 				// Tab -1 keeps the buttons off until waitTime has passed in Update.

@@ -24,10 +24,7 @@ public class PistolCharOutfit : CharOutfit {
             // Loads the prefab synchronously so the gun and its trigger are ready before the base
             // setup continues.
             GameObject gunObj = ItemStatic.dict[currentPistol].playablePrefabRsc.Load<GameObject>();
-            Transform gunCtrl =
-
-
-            gunBodyPoint.FillObject(gunObj);
+            Transform gunCtrl = gunBodyPoint.FillObject(gunObj);
 
             // The trigger of the newly attached gun replaces any earlier one in game data.
             DataClass.Instance.gameData.triggerMachine = gunCtrl.GetComponent<TriggerMachine>();

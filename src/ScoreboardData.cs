@@ -130,9 +130,7 @@ public class ScoreboardData
 	public float GetTotalScore(int type)
 	{
 		float totalScore = 0;
-		int scoreCount = 0;
-
-		scoreCount = scoreList.Count;
+		int scoreCount = scoreList.Count;
 
 		for(int i = 0; i < scoreCount; i++)
 		{

@@ -50,8 +50,7 @@ public class ShotgunCharOutfit : CharOutfit
             GameObject _res2 = ItemStatic.dict[itemId1].playablePrefab2Rsc.Load<GameObject>();
             // The barrel prefab must hold a child named "firePoint"; without it firePoint becomes
             // null and GunFire fails.
-            Transform _firePoint = gunBarrelPoint.FillObject(_res2).Find("firePoint");
-            firePoint = _firePoint;
+            firePoint = gunBarrelPoint.FillObject(_res2).Find("firePoint");
         }
 
         // One bullet prefab fills all four slots, two in the gun and two in the hand, so the
@@ -70,8 +69,7 @@ public class ShotgunCharOutfit : CharOutfit
         // OnLoadGloveMat runs.
         if (!string.IsNullOrEmpty(gloveItemId)) {
             gloveTab.TabSelect(1);
-            DCResourceObject rprv = ItemStatic.dict[gloveItemId].playableMatRsc;
-            rprv.LoadAsync(OnLoadGloveMat);
+            ItemStatic.dict[gloveItemId].playableMatRsc.LoadAsync(OnLoadGloveMat);
         }
         else {
             gloveTab.TabSelect(0);

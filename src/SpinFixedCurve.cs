@@ -31,12 +31,10 @@ public class SpinFixedCurve : MonoBehaviour {
 	{
 		if( Application.isPlaying || executeInEditorMode )
 		{
+			if( this.rigid != null )
 			{
-				if( this.rigid != null )
-				{
-					this.ApplyDelta(
-						ignoreTimeScale ? Time.fixedUnscaledDeltaTime : Time.fixedDeltaTime );
-				}
+				this.ApplyDelta(
+					ignoreTimeScale ? Time.fixedUnscaledDeltaTime : Time.fixedDeltaTime );
 			}
 		}
 	}
@@ -48,10 +46,9 @@ public class SpinFixedCurve : MonoBehaviour {
 		delta *= 360.0F;
 
         float currentTime = (ignoreTimeScale ? Time.realtimeSinceStartup : Time.time) - startTime;
-		Quaternion lhs = new Quaternion();
         // Curve values add to rotationsPerSecond before scaling, so a curve reading 0.5 on an axis
         // adds half a turn per second there.
-        lhs = Quaternion.Euler((rotationsPerSecond + new Vector3(
+        Quaternion lhs = Quaternion.Euler((rotationsPerSecond + new Vector3(
 				this.xCurve.Evaluate(currentTime),
 				this.yCurve.Evaluate(currentTime),
 				this.zCurve.Evaluate(currentTime))) * delta);

@@ -39,9 +39,8 @@ public class SpinFixedInterval : MonoBehaviour {
 	public void ApplyDelta()
 	{
 
-		Quaternion lhs = new Quaternion();
 		// rotationsPerSecond is used here as whole degrees per step, not scaled by time.
-		lhs = Quaternion.Euler( rotationsPerSecond );
+		Quaternion lhs = Quaternion.Euler( rotationsPerSecond );
 		this.mTrans.rotation = this.mTrans.rotation * lhs;
 	}
 	

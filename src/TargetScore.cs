@@ -52,15 +52,13 @@ public class TargetScore : MonoBehaviour
 			ImpactPointCount = 0;
      
 
-		Vector2 ratioPos = (Vector2)((pos - scoreObjs [0].position) / socreDistances);
+		Vector2 ratioPos = (pos - scoreObjs [0].position) / socreDistances;
 		DataClass.Instance.gameData.targetPosition.Add (ratioPos);
-		float distance = Vector2.Distance ((Vector2)pos, (Vector2)scoreObjs [0].position);
+		float distance = Vector2.Distance (pos, scoreObjs [0].position);
         // Truncated to whole percent of the ring distance. Half the ring distance gives 50, so the
         // score is 11 - 5 = 6. Anything within 19 percent scores the cap of 10.9.
         int nearValue = (int)((distance / socreDistances) * 100);
 
-        float getPoint = Mathf.Clamp(11 - nearValue * 0.1f, 0, 10.9f);
-        
-        return getPoint;
+        return Mathf.Clamp(11 - nearValue * 0.1f, 0, 10.9f);
     }
 }

@@ -42,14 +42,13 @@ public class TrackingAimPoint : MonoBehaviour
 		Vector3 pos = cam.WorldToViewportPoint(anchor.position);
 		pos.z = depth;
 
-		Vector3 pos2 = DataClass.Instance.gameData.mainCam.ViewportToWorldPoint(pos);
-		target.position = pos2;
+		target.position = DataClass.Instance.gameData.mainCam.ViewportToWorldPoint(pos);
 		// LookAt replaces the whole rotation, so the small pitch below must come after it. The
 		// "anchor" child lookup in Awake may have found nothing.
 		if (gunTrans != null)
 		{
 			gunTrans.LookAt(target);
-			gunTrans.transform.Rotate(2f,0,0);
+			gunTrans.Rotate(2f,0,0);
 		}
 	}
 
@@ -60,14 +59,13 @@ public class TrackingAimPoint : MonoBehaviour
 		Vector3 pos = cam.WorldToViewportPoint(anchor.position);
 		pos.z = depth;
 		
-		Vector3 pos2 = DataClass.Instance.gameData.mainCam.ViewportToWorldPoint(pos);
-		target.position = pos2;
+		target.position = DataClass.Instance.gameData.mainCam.ViewportToWorldPoint(pos);
 		
 		// The "anchor" child lookup in Awake may have found nothing.
 		if (gunTrans != null)
 		{
 			gunTrans.LookAt(target);
-			gunTrans.transform.Rotate(2f, 0, 0);
+			gunTrans.Rotate(2f, 0, 0);
 		}
 	}
 }

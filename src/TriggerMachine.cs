@@ -27,14 +27,11 @@ public class TriggerMachine : MonoBehaviour
 
     private void consumBullet(string id)
     {
-        UserData _userD = DataClass.Instance.userData;
-        List<int> l1 = _userD.bulletPurchaseCount;
+        List<int> bulletCount = DataClass.Instance.userData.bulletPurchaseCount;
         // Maps "bullet02" to "bullet05" onto indices 1 to 4; any other id uses index 0.
         int idNum = GetNumberFromBulletID(id);
-        List<int> l2 = _userD.bulletPurchaseCount;
-        // The count is clamped at 0, so consuming with none left keeps it at 0. l1 and l2 refer to
-        // the same list.
-        l1[idNum] = Mathf.Max(l2[GetNumberFromBulletID(id)] - 1, 0);
+        // The count is clamped at 0, so consuming with none left keeps it at 0.
+        bulletCount[idNum] = Mathf.Max(bulletCount[idNum] - 1, 0);
         DataClass.Instance.userData.UnEquipItem(ItemStatic.dict[id]);
     }
     private int GetNumberFromBulletID(string id)
