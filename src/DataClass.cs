@@ -604,10 +604,10 @@ public class DataClass : MonoBehaviour {
 		
 	void ReportLeaderboardScore()
 	{
-		List<SeasonData> seasons = userData.GetSeasonData (DCGameMode.Pistol);
-		float pistolScore = SeasonData.GetTotalScore (seasons);
-		List<SeasonData> seasons1 = userData.GetSeasonData (DCGameMode.Rifle);
-		float rifleScore = SeasonData.GetTotalScore (seasons1);
+		List<SeasonData> pistolSeasons = userData.GetSeasonData (DCGameMode.Pistol);
+		float pistolScore = SeasonData.GetTotalScore (pistolSeasons);
+		List<SeasonData> rifleSeasons = userData.GetSeasonData (DCGameMode.Rifle);
+		float rifleScore = SeasonData.GetTotalScore (rifleSeasons);
 		switch(gameData.selectedGameMode)
 		{
 		case DCGameMode.Pistol:
@@ -723,18 +723,18 @@ public class DataClass : MonoBehaviour {
 			{
 				case DCGameMode.Rifle:
 					// The achievement tiers count gold medals (rank 3) in the first season only.
-					int mCount1 = gameData.currentSeasonData.GetMedalCount(3);
+					int rifleGoldCount = gameData.currentSeasonData.GetMedalCount(3);
 					if (gameData.currentSeasonData.seasonNum == 0)
 					{
-						if (mCount1 >= 1)
+						if (rifleGoldCount >= 1)
 						{
 							GameServiceManager.Instance.UnlockAchievement("<ACHIEVEMENT_ID_RIFLE_1>", null);
 						}
-						if (mCount1 >= 10)
+						if (rifleGoldCount >= 10)
 						{
 							GameServiceManager.Instance.UnlockAchievement("<ACHIEVEMENT_ID_RIFLE_2>", null);
 						}
-						if (mCount1 >= 50)
+						if (rifleGoldCount >= 50)
 						{
 							GameServiceManager.Instance.UnlockAchievement("<ACHIEVEMENT_ID_RIFLE_3>", null);
 						}
@@ -742,18 +742,18 @@ public class DataClass : MonoBehaviour {
 					break;
 					
 				case DCGameMode.Pistol:
-					int mCount2 = gameData.currentSeasonData.GetMedalCount(3);
+					int pistolGoldCount = gameData.currentSeasonData.GetMedalCount(3);
 					if (gameData.currentSeasonData.seasonNum == 0)
 					{
-						if (mCount2 >= 1)
+						if (pistolGoldCount >= 1)
 						{
 							GameServiceManager.Instance.UnlockAchievement("<ACHIEVEMENT_ID_PISTOL_1>", null);
 						}
-						if (mCount2 >= 10)
+						if (pistolGoldCount >= 10)
 						{
 							GameServiceManager.Instance.UnlockAchievement("<ACHIEVEMENT_ID_PISTOL_2>", null);
 						}
-						if (mCount2 >= 50)
+						if (pistolGoldCount >= 50)
 						{
 							GameServiceManager.Instance.UnlockAchievement("<ACHIEVEMENT_ID_PISTOL_3>", null);
 						}

@@ -462,12 +462,12 @@ public class GameServiceManager : MonoBehaviour
 			return null;
 		}
 
-		int rank2 = -1;
+		int denseRank = -1;
 		for (int i = 0; i < scores.Length; ++i)
 		{
-			if (rank2 == -1 || (rank2 > scores[i].rank && scores[i].rank > 0))
+			if (denseRank == -1 || (denseRank > scores[i].rank && scores[i].rank > 0))
 			{
-				rank2 = scores[i].rank;
+				denseRank = scores[i].rank;
 			}
 		}
 
@@ -480,9 +480,9 @@ public class GameServiceManager : MonoBehaviour
 			scores = scores.OrderByDescending(element => element.value).ToArray();
 		}
 
-		if (rank2 <= 0)
+		if (denseRank <= 0)
 		{
-			rank2 = 1;
+			denseRank = 1;
 		}
 
 		long prevValue = scores[0].value;
@@ -490,10 +490,10 @@ public class GameServiceManager : MonoBehaviour
 		{
 			if (scores[i].value != prevValue)
 			{
-				rank2++;
+				denseRank++;
 			}
 
-			if (rank2 == rank)
+			if (denseRank == rank)
 			{
 				return scores[i];
 			}
@@ -887,17 +887,17 @@ public class GameServiceManager : MonoBehaviour
         {
 			// A payload that cannot be turned back into UserData, or any later failure, shows the
 			// load-failed message and puts the local data back.
-			UserData ud = DataClass.Instance.userData;
+			UserData localUserData = DataClass.Instance.userData;
 			try
 			{
-				UserData cud = DCFileManager.ByteArrayToObject<UserData>(data);
+				UserData cloudUserData = DCFileManager.ByteArrayToObject<UserData>(data);
 
-				DCFileData newFileData2 = DCFileManager.getFileData ("userData", false);
+				DCFileData newFileData = DCFileManager.getFileData ("userData", false);
 				// The decoded data goes through the "userData" file wrapper before it becomes the
 				// live user data.
-				newFileData2.FileBody = cud;
+				newFileData.FileBody = cloudUserData;
 
-				DataClass.Instance.userData = newFileData2.FileBody as UserData;
+				DataClass.Instance.userData = newFileData.FileBody as UserData;
 
 				// Stored data is re-initialised and day-pass state checked before it is saved
 				// locally. The game then restarts from the top state.
@@ -912,8 +912,8 @@ public class GameServiceManager : MonoBehaviour
 			}
 			catch
 			{
-				DCFileManager.getFileData("userData", false).FileBody = ud;
-				DataClass.Instance.userData = ud;
+				DCFileManager.getFileData("userData", false).FileBody = localUserData;
+				DataClass.Instance.userData = localUserData;
 				ToasterMessage.Instance.SetSimpleMessage(
 					Localization.Get("cloudLoadNO"),
 					string.Empty

@@ -36,8 +36,8 @@ public class GunControl : MonoBehaviour {
     private float breathRank;
     private float index1;
     private float index2;
-    private Vector2 indexVec1;
-    private Vector2 indexVec2;
+    private Vector2 aimOffset;
+    private Vector2 aimTarget;
     float camSpeed;
 
     void Awake()
@@ -102,11 +102,11 @@ public class GunControl : MonoBehaviour {
                     reloadTime += Time.deltaTime;
                     // Pistol sway is vertical only: 3 units amplitude at twice the hold-time rate.
                     gunBreath = new Vector2(0.0F, 3F * Mathf.Cos(2 * reloadTime));
-                    indexVec1 = (gunDragPos - gunFirstPos) * shotgunSpeed * (SettingData.Instance.sensitive + 0.5F);
-                    indexVec2 = gunSecondPos + indexVec1;
+                    aimOffset = (gunDragPos - gunFirstPos) * shotgunSpeed * (SettingData.Instance.sensitive + 0.5F);
+                    aimTarget = gunSecondPos + aimOffset;
                     // Crosshair eases toward the drag target at ten times frame time, then sway is
                     // added and the result clamped to the move area.
-                    circleAimPoint.anchor.anchoredPosition = Vector2.Lerp(circleAimPoint.anchor.anchoredPosition, indexVec2, 10 * Time.deltaTime);
+                    circleAimPoint.anchor.anchoredPosition = Vector2.Lerp(circleAimPoint.anchor.anchoredPosition, aimTarget, 10 * Time.deltaTime);
                     circleAimPoint.anchor.anchoredPosition += gunBreath * breathRank;
                     Vector2 _limit = circleAimPoint.anchor.anchoredPosition;
                     ChangePosition(ref _limit);
@@ -123,9 +123,9 @@ public class GunControl : MonoBehaviour {
             case DCGameStyle.Bonus:
                 if (isMove == true)
                 {
-                    indexVec1 = (gunDragPos - gunFirstPos) * shotgunSpeed * (SettingData.Instance.sensitive + 0.5F);
-                    indexVec2 = gunSecondPos + indexVec1;
-                    circleAimPoint.anchor.anchoredPosition = Vector2.Lerp(circleAimPoint.anchor.anchoredPosition, indexVec2, 10 * Time.deltaTime);
+                    aimOffset = (gunDragPos - gunFirstPos) * shotgunSpeed * (SettingData.Instance.sensitive + 0.5F);
+                    aimTarget = gunSecondPos + aimOffset;
+                    circleAimPoint.anchor.anchoredPosition = Vector2.Lerp(circleAimPoint.anchor.anchoredPosition, aimTarget, 10 * Time.deltaTime);
                     Vector2 _limit = circleAimPoint.anchor.anchoredPosition;
                     ChangePosition(ref _limit);
                     circleAimPoint.anchor.anchoredPosition = _limit;

@@ -21,8 +21,8 @@ public class LoadSceneUI : MonoBehaviour
 		private float startTime;
 		private bool isStart;
 		private bool isFakeLoad;
-		private float fakeLoadPercent;
-		private float index;
+		private float fakeLoadStartTime;
+		private float fakeProgress;
 
 		public GameObject dialogue;
 
@@ -64,7 +64,7 @@ public class LoadSceneUI : MonoBehaviour
 								
 								// Hands the gauge back to real progress only once it passes 0.3
 								// and exceeds the fake value, so the bar never moves backwards.
-								if (async.progress > 0.3f && index < async.progress) {
+								if (async.progress > 0.3f && fakeProgress < async.progress) {
 										isFakeLoad = false;
 								}
 						} else {
@@ -81,12 +81,12 @@ public class LoadSceneUI : MonoBehaviour
 		public IEnumerator StartFakeLoad()
 		{
 				while (isFakeLoad) {
-						Debug.Log("index : " + index);
+						Debug.Log("index : " + fakeProgress);
 						// Fake progress climbs 10% per second and caps at 0.7; for example 4 s
 						// after the start it reads 40%, and from 7 s on it stays at 70%.
-						index = Mathf.Min((Time.time - fakeLoadPercent) / 10f, 0.7f);
-						percentText.text = string.Format("{0:0}%", index * 100);
-						gaugeImage.fillAmount = index;
+						fakeProgress = Mathf.Min((Time.time - fakeLoadStartTime) / 10f, 0.7f);
+						percentText.text = string.Format("{0:0}%", fakeProgress * 100);
+						gaugeImage.fillAmount = fakeProgress;
 						
 						yield return new WaitForSeconds(0.1f);
 				}
@@ -215,8 +215,8 @@ public class LoadSceneUI : MonoBehaviour
 
 		void NextFakeScene()
 		{
-				fakeLoadPercent = Time.time;
-				index = 0;
+				fakeLoadStartTime = Time.time;
+				fakeProgress = 0;
 				isFakeLoad = true;
 				StartCoroutine(StartFakeLoad());
 		}

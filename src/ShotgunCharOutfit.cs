@@ -39,28 +39,28 @@ public class ShotgunCharOutfit : CharOutfit
     public override void UpdateOutfit()
     {
         UserData userData = DataClass.Instance.userData;
-        string itemId1 = userData.GetEquippedItemOf(DCItemType.Shotgun);
-        string itemId2 = userData.GetEquippedItemOf(DCItemType.Bullet);
+        string shotgunId = userData.GetEquippedItemOf(DCItemType.Shotgun);
+        string bulletId = userData.GetEquippedItemOf(DCItemType.Bullet);
 
         // With no shotgun equipped, firePoint keeps its previous value, which stays null on first
         // use, so GunFire needs a shotgun to have been set at least once.
-        if (!string.IsNullOrEmpty(itemId1)) {
-            GameObject _res1 = ItemStatic.dict[itemId1].playablePrefabRsc.Load<GameObject>();
-            gunBodyPoint.FillObject(_res1);
-            GameObject _res2 = ItemStatic.dict[itemId1].playablePrefab2Rsc.Load<GameObject>();
+        if (!string.IsNullOrEmpty(shotgunId)) {
+            GameObject _gunObj = ItemStatic.dict[shotgunId].playablePrefabRsc.Load<GameObject>();
+            gunBodyPoint.FillObject(_gunObj);
+            GameObject _barrelObj = ItemStatic.dict[shotgunId].playablePrefab2Rsc.Load<GameObject>();
             // The barrel prefab must hold a child named "firePoint"; without it firePoint becomes
             // null and GunFire fails.
-            firePoint = gunBarrelPoint.FillObject(_res2).Find("firePoint");
+            firePoint = gunBarrelPoint.FillObject(_barrelObj).Find("firePoint");
         }
 
         // One bullet prefab fills all four slots, two in the gun and two in the hand, so the
         // display states only toggle them.
-        if (!string.IsNullOrEmpty(itemId2) && useBullet) {
-            GameObject _res = ItemStatic.dict[itemId2].playablePrefabRsc.Load<GameObject>();
-            gunBulletPoint1.FillObject(_res);
-            gunBulletPoint2.FillObject(_res);
-            placeBulletPoint1.FillObject(_res);
-            placeBulletPoint2.FillObject(_res);
+        if (!string.IsNullOrEmpty(bulletId) && useBullet) {
+            GameObject _bulletObj = ItemStatic.dict[bulletId].playablePrefabRsc.Load<GameObject>();
+            gunBulletPoint1.FillObject(_bulletObj);
+            gunBulletPoint2.FillObject(_bulletObj);
+            placeBulletPoint1.FillObject(_bulletObj);
+            placeBulletPoint2.FillObject(_bulletObj);
         }
         SetBulletDisplay(-1);
 

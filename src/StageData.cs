@@ -46,25 +46,25 @@ public class StageData
 
         // Position within a chapter of ten, 0 to 9; stages 7 and 17 both give 7, so difficulty
         // repeats per chapter.
-        int num1 = stageNum % 10; // 章中の何番目か
+        int stageInChapter = stageNum % 10; // 章中の何番目か
 
         // ミッションリスト
         missionList = new List<MissionData>();
         switch(gameMode)
         {
             case DCGameMode.Rifle:
-                // Random.Range with ints excludes the max: Lerp(2,4,num1/9) rounds to 2..4, so the
-                // count is 1 at num1 0 or 1, up to 1..3 at num1 9.
-                missionList.Add(new MissionData(MissionData.MissionType.Bullseye, UnityEngine.Random.Range(1, Mathf.RoundToInt(Mathf.Lerp(2, 4, num1 / 9f))), 0));
+                // Random.Range with ints excludes the max: Lerp(2,4,stageInChapter/9) rounds to 2..4,
+                // so the count is 1 at stageInChapter 0 or 1, up to 1..3 at stageInChapter 9.
+                missionList.Add(new MissionData(MissionData.MissionType.Bullseye, UnityEngine.Random.Range(1, Mathf.RoundToInt(Mathf.Lerp(2, 4, stageInChapter / 9f))), 0));
                 // Spec score is 5..8 (max 9 excluded); the required count uses the same 1..3 rule
                 // as bullseye.
-                missionList.Add(new MissionData(MissionData.MissionType.SpecScore, UnityEngine.Random.Range(5, 9), UnityEngine.Random.Range(1, Mathf.RoundToInt(Mathf.Lerp(2, 4, num1 / 9f)))));
+                missionList.Add(new MissionData(MissionData.MissionType.SpecScore, UnityEngine.Random.Range(5, 9), UnityEngine.Random.Range(1, Mathf.RoundToInt(Mathf.Lerp(2, 4, stageInChapter / 9f)))));
                 // Target score is drawn from 40..54.
                 missionList.Add(new MissionData(MissionData.MissionType.TargetScore, UnityEngine.Random.Range(40, 55), 0));
                 break;
             case DCGameMode.Pistol:
-                missionList.Add(new MissionData(MissionData.MissionType.Bullseye, UnityEngine.Random.Range(1, Mathf.RoundToInt(Mathf.Lerp(2, 4, num1 / 9f))), 0));
-                missionList.Add(new MissionData(MissionData.MissionType.SpecScore, UnityEngine.Random.Range(5, 9), UnityEngine.Random.Range(1, Mathf.RoundToInt(Mathf.Lerp(2, 4, num1 / 9f)))));
+                missionList.Add(new MissionData(MissionData.MissionType.Bullseye, UnityEngine.Random.Range(1, Mathf.RoundToInt(Mathf.Lerp(2, 4, stageInChapter / 9f))), 0));
+                missionList.Add(new MissionData(MissionData.MissionType.SpecScore, UnityEngine.Random.Range(5, 9), UnityEngine.Random.Range(1, Mathf.RoundToInt(Mathf.Lerp(2, 4, stageInChapter / 9f)))));
                 missionList.Add(new MissionData(MissionData.MissionType.TargetScore, UnityEngine.Random.Range(40, 55), 0));
                 break;
         }

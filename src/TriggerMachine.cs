@@ -20,9 +20,9 @@ public class TriggerMachine : MonoBehaviour
             PoolManagerUtility.Spawn("bullet", ItemStatic.dict[itemId].playablePrefabRsc.Load<GameObject>(), forehead.position, forehead.rotation);
         }
         // The shot scores where it hits the target; a miss scores 0.
-        RaycastHit _rayCh = CheckHitPoint();
-        TargetScore _ts = _rayCh.transform ? _rayCh.transform.GetComponent<TargetScore>() : null;
-        DataClass.Instance.gameData.SetPlayerScore(_ts ? _ts.GetScore(_rayCh.point) : 0f);
+        RaycastHit _hit = CheckHitPoint();
+        TargetScore _ts = _hit.transform ? _hit.transform.GetComponent<TargetScore>() : null;
+        DataClass.Instance.gameData.SetPlayerScore(_ts ? _ts.GetScore(_hit.point) : 0f);
     }
 
     private void consumBullet(string id)
@@ -58,21 +58,21 @@ public class TriggerMachine : MonoBehaviour
     /// </summary>
     public void BonusFire()
     {
-        RaycastHit _rayCh = CheckHitPoint();
-        float _scoreV = 0f;
+        RaycastHit _hit = CheckHitPoint();
+        float _score = 0f;
         PoolManagerUtility.Spawn("fx", DCResourceProvider.Load<GameObject>("muzzleFire"), forehead.position, forehead.rotation);
         // A default RaycastHit has a null transform, so a miss skips the hit branch.
-        if (_rayCh.transform) {
-            TriggerLink _tl = _rayCh.transform.GetComponent<TriggerLink>();
+        if (_hit.transform) {
+            TriggerLink _tl = _hit.transform.GetComponent<TriggerLink>();
             if (_tl) {
                 GameObject _go = DCResourceProvider.InstancePrefab("bonusHit", null);
-                _go.transform.position = _rayCh.point;
-                _scoreV = 1f;
+                _go.transform.position = _hit.point;
+                _score = 1f;
                 DCUtility.soundPopAtOrigin("bulletHit");
                 _tl.TargetHit();
             }
         }
-        DataClass.Instance.gameData.SetPlayerScore(_scoreV);
+        DataClass.Instance.gameData.SetPlayerScore(_score);
         GameControl.Instance.currentFsm.SendEvent("FINAL");
     }
 
@@ -82,28 +82,28 @@ public class TriggerMachine : MonoBehaviour
     /// </summary>
     RaycastHit CheckHitPoint()
     {
-        RaycastHit _rayCh = new RaycastHit();
+        RaycastHit _hit = new RaycastHit();
 
         switch (GunControl.Instance.gameStyle) {
             case DCGameStyle.Rifle:
-                Transform _camVar = DataClass.Instance.gameData.scopeCam.transform;
-                if (Physics.Raycast(_camVar.position, _camVar.forward, out _rayCh, 200, mask)) {
-                    return _rayCh;
+                Transform _scopeCam = DataClass.Instance.gameData.scopeCam.transform;
+                if (Physics.Raycast(_scopeCam.position, _scopeCam.forward, out _hit, 200, mask)) {
+                    return _hit;
                 }
                 break;
             case DCGameStyle.Bonus:
             case DCGameStyle.Pistol:
                 {
-                    Vector3 ddPoint = DataClass.Instance.gameData.currentAimpoint1.position;
+                    Vector3 aimPoint = DataClass.Instance.gameData.currentAimpoint1.position;
                     Transform mainCam = DataClass.Instance.gameData.mainCam.transform;
-                    if (Physics.Raycast(mainCam.position, ddPoint - mainCam.position, out _rayCh, 200, mask)) {
-                        return _rayCh;
+                    if (Physics.Raycast(mainCam.position, aimPoint - mainCam.position, out _hit, 200, mask)) {
+                        return _hit;
                     }
                 }
                 break;
         }
 
         // Other game styles, and misses, return an empty RaycastHit.
-        return _rayCh;
+        return _hit;
     }
 }
