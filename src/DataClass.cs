@@ -274,13 +274,13 @@ public class DataClass : MonoBehaviour {
 	public int GetStageTypeByStageNum(int stageNum){
 		stageNum = stageNum % 10;
 		if(stageNum == 3 || stageNum == 7){
-			return 1;
+			return (int)StageConst.StageType.bonus;
 		}
 		else if(stageNum == 9){
-			return 2;
+			return (int)StageConst.StageType.final;
 		}
 
-		return 0;
+		return (int)StageConst.StageType.normal;
 	}
 
 	DCGameMode GetRandomMode(){
@@ -873,13 +873,13 @@ public class DataClass : MonoBehaviour {
 
 	public int WinLoseCondition(){
 		switch(GetStageType()){
-			case 0:
+			case (int)StageConst.StageType.normal:
 				float score = gameData.GetTotalScore();
 				if(score >= gameData.currentSeasonStatic.GetTargetScore(userData.GetRecentStageNum())){
 					return 1;
 				}
 				break;
-			case 1:
+			case (int)StageConst.StageType.bonus:
 				if(gameData.GetTotalScore() > 0){
 					return 1;
 				}
@@ -1061,7 +1061,7 @@ public class DataClass : MonoBehaviour {
 			}
 		}
 		//보너스 게임은 날려야 한다. 
-		else if(gameData.gameType != GameData.GameType.singleGame || GetStageType() != 1){
+		else if(gameData.gameType != GameData.GameType.singleGame || GetStageType() != (int)StageConst.StageType.bonus){
 			ResetBoost();
 		}
 

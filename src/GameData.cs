@@ -109,13 +109,13 @@ public class GameData
 		{
 			switch(DataClass.Instance.GetStageType())
 			{
-				case 0:
+				case (int)StageConst.StageType.normal:
 					scoreboardList = MakeScoreboardList(1, selectedGameMode, 0);
 					break;
-				case 1:
+				case (int)StageConst.StageType.bonus:
 					scoreboardList = MakeScoreboardList(1, selectedGameMode, 0);
 					break;
-				case 2:
+				case (int)StageConst.StageType.final:
 					scoreboardList = MakeScoreboardList(6, selectedGameMode, 0, "PLAYER", "KEDI", "JAMES", "SIMSON", "STEVE", "CHALES");
 					break;
 			}

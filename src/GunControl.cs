@@ -141,7 +141,7 @@ public class GunControl : MonoBehaviour {
     public void SetGameStyle(DCGameMode mode)
     {
         // Normal games on stage type 1 always use the bonus style, whatever the weapon mode.
-        if (DataClass.Instance.gameData.gameType == GameData.GameType.singleGame && DataClass.Instance.GetStageType() == 1)
+        if (DataClass.Instance.gameData.gameType == GameData.GameType.singleGame && DataClass.Instance.GetStageType() == (int)StageConst.StageType.bonus)
         {
             gameStyle = DCGameStyle.Bonus;
         }

@@ -37,7 +37,7 @@ public class RifleCharOutfit : CharOutfit {
         {
             // On stage type 1 the scope is attached only in versus or time-attack games; other
             // games there use the bonus crosshair.
-            if ((DataClass.Instance.GetStageType() != 1|| DataClass.Instance.gameData.gameType == GameData.GameType.vsGame || DataClass.Instance.gameData.gameType == GameData.GameType.timeAttack))
+            if ((DataClass.Instance.GetStageType() != (int)StageConst.StageType.bonus|| DataClass.Instance.gameData.gameType == GameData.GameType.vsGame || DataClass.Instance.gameData.gameType == GameData.GameType.timeAttack))
             {
                 GameObject scopeObj = ItemStatic.dict[currentScope].playablePrefabRsc.Load<GameObject>();
                 Transform scopOri = scopePoint.FillObject(scopeObj);

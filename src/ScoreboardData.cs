@@ -45,7 +45,7 @@ public class ScoreboardData
 		{
 			// A shot at 10.5 or above counts one point more than its whole part (10.7 becomes 11)
 			// in stage type 2, versus and time attack; elsewhere it is only floored.
-			if(score >= 10.5f && (DataClass.Instance.GetStageType() == 2 || DataClass.Instance.gameData.gameType == GameData.GameType.vsGame || DataClass.Instance.gameData.gameType == GameData.GameType.timeAttack))
+			if(score >= 10.5f && (DataClass.Instance.GetStageType() == (int)StageConst.StageType.final || DataClass.Instance.gameData.gameType == GameData.GameType.vsGame || DataClass.Instance.gameData.gameType == GameData.GameType.timeAttack))
 			{
 				return Mathf.Floor(score) + 1;
 			}
