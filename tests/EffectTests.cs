@@ -4,8 +4,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 17: clays, spinners, the highlight circle, AppData's lookups and the render
-/// settings of a background.</summary>
+/// <summary>Clays, spinners, the highlight circle, AppData's lookups and the render settings of a
+/// background.</summary>
 public class EffectTests
 {
 	[Fact]

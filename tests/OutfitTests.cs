@@ -2,7 +2,7 @@ using System.Linq;
 using Xunit;
 using static RoundStart;
 
-/// <summary>Job 11: the characters' outfits; then when the scope, the glove and the bullets show.</summary>
+/// <summary>The characters' outfits; then when the scope, the glove and the bullets show.</summary>
 public class OutfitTests
 {
 	[Fact]

@@ -4,7 +4,7 @@ using GooglePlayGames;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 16: Play Games services from the example, signed in and not.</summary>
+/// <summary>Play Games services from the example, signed in and not.</summary>
 public class PlayGamesTests
 {
 	[Fact]

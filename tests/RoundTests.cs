@@ -4,7 +4,7 @@ using System.Linq;
 using Xunit;
 using static RoundStart;
 
-/// <summary>Jobs 3 to 8: the tables, the qualify, bonus and final stages, time attack and versus;
+/// <summary>The tables, the qualify, bonus and final stages, time attack and versus;
 /// then the rules they rest on: missions, unlocks, eliminations and medals, scoring, refunds.</summary>
 public class RoundTests
 {

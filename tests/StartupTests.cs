@@ -3,7 +3,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-/// <summary>Job 1: the startup screen, and job 2: the player's save.</summary>
+/// <summary>The startup screen, and the player's save.</summary>
 public class StartupTests
 {
 	static string[] Script(string[] start, params string[] more)

@@ -3,8 +3,8 @@ using System.Linq;
 using Xunit;
 using static RoundStart;
 
-/// <summary>Jobs 9, 10 and 12: aiming and firing, the targets and their movers, the boosts; then
-/// the rules of aiming and of the target each turn gets.</summary>
+/// <summary>Aiming and firing, the targets and their movers, the boosts; then the rules of aiming
+/// and of the target each turn gets.</summary>
 public class TargetTests
 {
 	static string[] Hold(int frames, string state = null)
